@@ -17,6 +17,9 @@ namespace BobbinsQuest
 
         public static int MiniGameCount = 1;
 
+        // indices of the effects that Game1.LoadEffects registers, in its order
+        public enum EffectType { BossAttack, Wind, Dust, Spark }
+
         public static int levelNumber;
         static string lvlFileName;
         public static List<Enemy> monsterList;
@@ -30,8 +33,8 @@ namespace BobbinsQuest
 
         // Levels
         public static int LevelSegments;
-        public static int SegmentWidth;
-        public static int SegmentHeight;
+        public static int SegmentWidth = 800;
+        public static int SegmentHeight = 600;
         public static int TotalLevelWidth;
         public static int TotalLevelHeight;
 
@@ -127,7 +130,7 @@ namespace BobbinsQuest
         public static void LoadLvlFile()
         {
             lvlFileName = ".\\LevelData\\Level" + levelNumber + ".lvl";
-            using (StreamReader reader = new StreamReader(new FileStream(lvlFileName, FileMode.Open, FileAccess.Read)))
+            using (StreamReader reader = new StreamReader(TitleContainer.OpenStream(lvlFileName)))
             {
                 string line = null;
 

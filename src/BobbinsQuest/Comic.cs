@@ -103,7 +103,7 @@ namespace BobbinsQuest
 
             ComicScriptFileName = (".\\Comics\\ComicScript" + ComicNumber.ToString() + ".cms");
 
-            using (StreamReader sr = new StreamReader(new FileStream(ComicScriptFileName, FileMode.Open, FileAccess.Read)))
+            using (StreamReader sr = new StreamReader(TitleContainer.OpenStream(ComicScriptFileName)))
             {
                 string line = null;
 

@@ -129,10 +129,10 @@ namespace BobbinsQuest
 
             switch ((int)Game1.gameDifficulty)
             {
-                case (int)Game1.difficulty.medium:
+                case (int)GameDifficulty.Normal:
                     grapeList.Add(new GrapeArmy(1100, 400));
                     break;
-                case (int)Game1.difficulty.hard:
+                case (int)GameDifficulty.Hard:
                     grapeList.Add(new GrapeArmy(1100, 400));
                     grapeList.Add(new GrapeArmy(1300, 400));
 

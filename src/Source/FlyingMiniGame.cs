@@ -378,7 +378,7 @@ namespace BobbinsQuest
 					for (int i = 0; i < enemyList.Count; i++)
 					{
 						
-						Vector2 O1 = new Vector2((float)SeedPos.X, (float)SeedPos.Y);
+						O1 = new Vector2((float)SeedPos.X, (float)SeedPos.Y);
 						Vector2 O2 = new Vector2((float)enemyList[i].pos.X, (float)enemyList[i].pos.Y);
 						float dist = Vector2.Distance(O1, O2);
 

@@ -388,7 +388,7 @@ namespace BobbinsQuest
                         inComic = false;
                         gameStarted = true;
                         Reset();
-                        Level.startTime = gameTime.TotalRealTime.Seconds + gameTime.TotalRealTime.Minutes * 60;
+                        Level.startTime = gameTime.TotalGameTime.Seconds + gameTime.TotalGameTime.Minutes * 60;
                     }
                     else if (Level.levelNumber == 5 && Comic.ComicNumber == 6)
                     {
@@ -415,7 +415,7 @@ namespace BobbinsQuest
                         inComic = false;
                         gameStarted = true;
                         Reset();
-                        Level.startTime = gameTime.TotalRealTime.Seconds + gameTime.TotalRealTime.Minutes * 60;
+                        Level.startTime = gameTime.TotalGameTime.Seconds + gameTime.TotalGameTime.Minutes * 60;
                     }
                 }
             }
@@ -822,7 +822,7 @@ namespace BobbinsQuest
 
                     if (!Level.levelFinished)
                     {
-                        Level.totalRealTime = gameTime.TotalRealTime.Seconds + gameTime.TotalRealTime.Minutes * 60;
+                        Level.totalRealTime = gameTime.TotalGameTime.Seconds + gameTime.TotalGameTime.Minutes * 60;
                     }
 
                     // This if statement exists so that mid game generation can occur.
@@ -1045,14 +1045,11 @@ namespace BobbinsQuest
         {
             graphics.GraphicsDevice.Clear(Color.Black);
 
-            mainSpriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred, SaveStateMode.SaveState);
-
             /*
              * 50% sure the current code solved the weird texture seam between frames on the fat
              * runs.
              */
-            graphics.GraphicsDevice.SamplerStates[0].AddressU = TextureAddressMode.Mirror;
-            graphics.GraphicsDevice.SamplerStates[0].AddressV = TextureAddressMode.Mirror;
+            mainSpriteBatch.Begin(SpriteSortMode.Deferred, BlendState.AlphaBlend, new SamplerState { AddressU = TextureAddressMode.Mirror, AddressV = TextureAddressMode.Mirror });
 
             if (gameStarted)
             {
@@ -1824,7 +1821,7 @@ namespace BobbinsQuest
         public void ResumeGame(GameTime gameTime)
         {
             GamePaused = false;
-            Level.totalRealTime = gameTime.TotalRealTime.Seconds + gameTime.TotalRealTime.Minutes * 60;
+            Level.totalRealTime = gameTime.TotalGameTime.Seconds + gameTime.TotalGameTime.Minutes * 60;
             Level.startTime = Level.totalRealTime;
         }
 

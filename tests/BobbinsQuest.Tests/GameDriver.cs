@@ -1,0 +1,91 @@
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.GamerServices;
+using Microsoft.Xna.Framework.Input;
+using BobbinsQuest;
+
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
+namespace BobbinsQuest.Tests
+{
+    /// <summary>
+    /// Starts Game1 as Program does, then runs it frame by frame on simulated time
+    /// and presses keys through MonoGame's own keyboard state.
+    /// </summary>
+    public sealed class GameDriver : IDisposable
+    {
+        const BindingFlags Hidden = BindingFlags.NonPublic | BindingFlags.Instance;
+        static readonly MethodInfo update = typeof(Game1).GetMethod("Update", Hidden);
+        static readonly MethodInfo draw = typeof(Game1).GetMethod("Draw", Hidden);
+        static readonly TimeSpan frame = TimeSpan.FromMilliseconds(16);
+
+        public readonly Game1 Game;
+        TimeSpan total;
+
+        public GameDriver()
+        {
+            // a new game in this process starts from the statics a fresh process has
+            Game1.gameStarted = Game1.inComic = Game1.inMiniGame = Game1.doMiniGame = false;
+            Game1.GamePaused = Game1.exitGame = Game1.EndEventFail = false;
+            Level.levelFinished = false;
+            Level.CurrentScore = 0;
+            Comic.ComicNumber = 1;
+            Guide.SimulateTrialMode = true;
+
+            Game = new Game1();
+            Game.RunOneFrame();
+            total = TimeSpan.FromSeconds(1);
+        }
+
+        static List<Keys> Keys
+        {
+            get { return (List<Keys>)typeof(Keyboard).GetField("_keys", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null); }
+        }
+
+        public T Field<T>(string name)
+        {
+            return (T)typeof(Game1).GetField(name, Hidden).GetValue(Game);
+        }
+
+        public void Step(int frames = 1)
+        {
+            for (int i = 0; i < frames; i++)
+            {
+                total += frame;
+                GameTime time = new GameTime(total, frame);
+                update.Invoke(Game, new object[] { time });
+                draw.Invoke(Game, new object[] { time });
+            }
+        }
+
+        /// <summary>Steps until the condition holds; fails after the given number of frames.</summary>
+        public void StepUntil(Func<bool> done, int maxFrames, string what)
+        {
+            for (int i = 0; i < maxFrames && !done(); i++)
+                Step();
+            if (!done())
+                throw new Xunit.Sdk.XunitException("never reached: " + what);
+        }
+
+        public void Hold(Keys key, int frames)
+        {
+            Keys.Add(key);
+            Step(frames);
+            Keys.Remove(key);
+        }
+
+        public void Press(Keys key)
+        {
+            Hold(key, 1);
+            Step();
+        }
+
+        public void Dispose()
+        {
+            Keys.Clear();
+            Game.Dispose();
+        }
+    }
+}

@@ -1,0 +1,102 @@
+using System;
+using System.Reflection;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Audio;
+using Microsoft.Xna.Framework.Graphics;
+using Microsoft.Xna.Framework.Input;
+using Microsoft.Xna.Framework.Media;
+using Xunit;
+
+namespace BobbinsQuest.Tests
+{
+    public class TitleMenuTests
+    {
+        static T MenuField<T>(GameDriver game, string name)
+        {
+            object menu = game.Field<SplashScreen>("menuScreen");
+            return (T)typeof(SplashScreen).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(menu);
+        }
+
+        [Fact]
+        public void StartShowsTheTitleMenuInAnEightHundredBySixHundredWindowWithItsSong()
+        {
+            using (GameDriver game = new GameDriver())
+            {
+                game.Step(30);
+
+                Assert.Equal("Bobbin's Quest", game.Game.Window.Title);
+                Assert.Equal(800, game.Game.GraphicsDevice.PresentationParameters.BackBufferWidth);
+                Assert.Equal(600, game.Game.GraphicsDevice.PresentationParameters.BackBufferHeight);
+                Assert.False(Game1.gameStarted || Game1.inComic || Game1.inMiniGame);
+                Assert.Equal(MediaState.Playing, MediaPlayer.State);
+                Assert.Equal(GameDifficulty.Normal, Game1.gameDifficulty);
+
+                // the backdrop, title and clouds cover the cleared black screen
+                Color[] screen = new Color[800 * 600];
+                game.Game.GraphicsDevice.GetBackBufferData(screen);
+                Assert.DoesNotContain(Color.Black, new[] { screen[0], screen[400 * 800 + 400], screen[599 * 800 + 799] });
+            }
+        }
+
+        [Fact]
+        public void UpAndDownChooseTheDifficultyAndTheCursorAndPointerFollow()
+        {
+            using (GameDriver game = new GameDriver())
+            {
+                game.Press(Keys.Down);
+                Assert.Equal(GameDifficulty.Hard, Game1.gameDifficulty);
+                game.Step(40);
+                Assert.Equal(188, MenuField<Point>(game, "pointLoc").Y);
+                Assert.InRange(MenuField<Point>(game, "cursorLoc").Y, 190, 195);
+
+                game.Press(Keys.Down); // already at the bottom
+                Assert.Equal(GameDifficulty.Hard, Game1.gameDifficulty);
+
+                game.Press(Keys.Up);
+                game.Press(Keys.Up);
+                Assert.Equal(GameDifficulty.Easy, Game1.gameDifficulty);
+                game.Step(40);
+                Assert.Equal(21, MenuField<Point>(game, "pointLoc").Y);
+                Assert.InRange(MenuField<Point>(game, "cursorLoc").Y, 28, 33);
+
+                game.Press(Keys.Up); // already at the top
+                Assert.Equal(GameDifficulty.Easy, Game1.gameDifficulty);
+                game.Press(Keys.Down);
+                Assert.Equal(GameDifficulty.Normal, Game1.gameDifficulty);
+            }
+        }
+
+        [Fact]
+        public void AOpensAndClosesTheControlsAndEnterLeavesForTheStoryComic()
+        {
+            using (GameDriver game = new GameDriver())
+            {
+                game.Press(Keys.A);
+                Assert.True(MenuField<bool>(game, "ShowControls"));
+                game.Press(Keys.A);
+                Assert.False(MenuField<bool>(game, "ShowControls"));
+
+                game.Press(Keys.Enter);
+                Assert.True(Game1.inComic);
+                Assert.Equal(1, Comic.ComicNumber);
+                Assert.False(Game1.gameStarted);
+            }
+        }
+
+        [Fact]
+        public void EverySoundPlaysItsCue()
+        {
+            using (GameDriver game = new GameDriver())
+            {
+                foreach (Sounds sound in Enum.GetValues(typeof(Sounds)))
+                {
+                    Cue cue = Sound.Play(sound);
+                    Assert.True(cue.IsPlaying, sound.ToString());
+                    Sound.Stop(cue);
+                    Assert.True(cue.IsStopped, sound.ToString());
+                    Sound.PlayCue(sound);
+                }
+            }
+        }
+    }
+}
