@@ -82,6 +82,20 @@ namespace BobbinsQuest.Tests
             Step();
         }
 
+        /// <summary>
+        /// Goes from the title menu to level n the way the game's cheat does: its comic, then the level.
+        /// </summary>
+        public void StartLevel(int n)
+        {
+            Comic.ComicNumber = n;
+            Level.levelNumber = n;
+            Comic.LoadComicResources();
+            Game1.inComic = true;
+            Step();
+            Press(Keys.S);
+            StepUntil(() => Game1.gameStarted, 60, "level " + n);
+        }
+
         public void Dispose()
         {
             Keys.Clear();
