@@ -39,7 +39,7 @@ namespace BobbinsQuest.Tests
             total = TimeSpan.FromSeconds(1);
         }
 
-        static List<Keys> Keys
+        static List<Keys> PressedKeys
         {
             get { return (List<Keys>)typeof(Keyboard).GetField("_keys", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null); }
         }
@@ -71,9 +71,9 @@ namespace BobbinsQuest.Tests
 
         public void Hold(Keys key, int frames)
         {
-            Keys.Add(key);
+            PressedKeys.Add(key);
             Step(frames);
-            Keys.Remove(key);
+            PressedKeys.Remove(key);
         }
 
         public void Press(Keys key)
@@ -98,7 +98,7 @@ namespace BobbinsQuest.Tests
 
         public void Dispose()
         {
-            Keys.Clear();
+            PressedKeys.Clear();
             Game.Dispose();
         }
     }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Reflection;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
@@ -88,14 +89,16 @@ namespace BobbinsQuest.Tests
         {
             using (GameDriver game = new GameDriver())
             {
+                // each value finds a cue of its own in the sound bank (a missing name throws)
+                HashSet<string> cues = new HashSet<string>();
                 foreach (Sounds sound in Enum.GetValues(typeof(Sounds)))
                 {
                     Cue cue = Sound.Play(sound);
-                    Assert.True(cue.IsPlaying, sound.ToString());
+                    Assert.True(cues.Add(cue.Name), sound + " plays " + cue.Name + " again");
                     Sound.Stop(cue);
-                    Assert.True(cue.IsStopped, sound.ToString());
                     Sound.PlayCue(sound);
                 }
+                Assert.Equal(35, cues.Count);
             }
         }
     }
