@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Reflection;
+using System.Runtime.InteropServices;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Input;
@@ -96,8 +97,53 @@ namespace BobbinsQuest.Tests
             StepUntil(() => Game1.gameStarted, 60, "level " + n);
         }
 
+        // A virtual game pad made by SDL, which MonoGame reads as player one's pad.
+        const string SDL = "libSDL2-2.0.so.0";
+        [DllImport(SDL)] static extern int SDL_JoystickAttachVirtual(int type, int naxes, int nbuttons, int nhats);
+        [DllImport(SDL)] static extern int SDL_JoystickDetachVirtual(int deviceIndex);
+        [DllImport(SDL)] static extern IntPtr SDL_JoystickOpen(int deviceIndex);
+        [DllImport(SDL)] static extern int SDL_JoystickSetVirtualButton(IntPtr joystick, int button, byte value);
+        [DllImport(SDL)] static extern int SDL_JoystickSetVirtualAxis(IntPtr joystick, int axis, short value);
+        [DllImport(SDL)] static extern void SDL_JoystickUpdate();
+        static readonly Buttons[] padButtons = { Buttons.A, Buttons.B, Buttons.X, Buttons.Y, Buttons.Back, Buttons.BigButton, Buttons.Start,
+            Buttons.LeftStick, Buttons.RightStick, Buttons.LeftShoulder, Buttons.RightShoulder, Buttons.DPadUp, Buttons.DPadDown, Buttons.DPadLeft, Buttons.DPadRight };
+        int padIndex = -1;
+        IntPtr pad;
+
+        void SetPad(Buttons[] buttons, bool down)
+        {
+            if (padIndex < 0)
+            {
+                padIndex = SDL_JoystickAttachVirtual(1, 6, padButtons.Length, 0);
+                pad = SDL_JoystickOpen(padIndex);
+                typeof(GamePad).GetMethod("AddDevice", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { padIndex });
+            }
+            foreach (Buttons button in buttons)
+            {
+                if (button == Buttons.LeftTrigger || button == Buttons.RightTrigger)
+                    SDL_JoystickSetVirtualAxis(pad, button == Buttons.LeftTrigger ? 4 : 5, (short)(down ? short.MaxValue : 0));
+                else
+                    SDL_JoystickSetVirtualButton(pad, Array.IndexOf(padButtons, button), (byte)(down ? 1 : 0));
+            }
+            SDL_JoystickUpdate();
+        }
+
+        /// <summary>Holds the buttons down together for one frame on player one's pad, then lets go.</summary>
+        public void PressPad(params Buttons[] buttons)
+        {
+            SetPad(buttons, true);
+            Step();
+            SetPad(buttons, false);
+            Step();
+        }
+
         public void Dispose()
         {
+            if (padIndex >= 0)
+            {
+                typeof(GamePad).GetMethod("CloseDevices", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
+                SDL_JoystickDetachVirtual(padIndex);
+            }
             PressedKeys.Clear();
             Game.Dispose();
         }

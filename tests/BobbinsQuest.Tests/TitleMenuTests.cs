@@ -85,6 +85,20 @@ namespace BobbinsQuest.Tests
         }
 
         [Fact]
+        public void ThePadsYToggleTheControlsAStartsAndBackEndsTheGame()
+        {
+            using (GameDriver game = new GameDriver())
+            {
+                game.PressPad(Buttons.DPadDown);
+                Assert.Equal(GameDifficulty.Hard, Game1.gameDifficulty);
+                game.PressPad(Buttons.Y);
+                Assert.True(MenuField<bool>(game, "ShowControls"));
+                game.PressPad(Buttons.Back);
+                Assert.True(Game1.exitGame);
+            }
+        }
+
+        [Fact]
         public void EverySoundPlaysItsCue()
         {
             using (GameDriver game = new GameDriver())
