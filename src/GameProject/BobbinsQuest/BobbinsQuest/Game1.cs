@@ -344,6 +344,7 @@ namespace BobbinsQuest
         protected override void Update(GameTime gameTime)
         {
             totalGameTimeMS += gameTime.ElapsedGameTime.Milliseconds;
+            Sound.Update();
 
             if (exitGame)
             {
