@@ -58,6 +58,7 @@ namespace BobbinsQuest.Tests
                 GameTime time = new GameTime(total, frame);
                 update.Invoke(Game, new object[] { time });
                 draw.Invoke(Game, new object[] { time });
+                Game.GraphicsDevice.Present();
             }
         }
 

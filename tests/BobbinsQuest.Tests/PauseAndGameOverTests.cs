@@ -1,0 +1,77 @@
+using System;
+using Microsoft.Xna.Framework.Input;
+using Xunit;
+
+namespace BobbinsQuest.Tests
+{
+    public class PauseAndGameOverTests
+    {
+        [Fact]
+        public void EscapePausesEnterResumesMGoesToTheMenuAndQQuits()
+        {
+            using (GameDriver game = new GameDriver())
+            {
+                game.StartLevel(1);
+                Player player = game.Field<Player>("player");
+
+                game.Press(Keys.Escape);
+                Assert.True(Game1.GamePaused);
+                int x = player.absPosition.X;
+                game.Hold(Keys.Right, 20);
+                Assert.Equal(x, player.absPosition.X);
+
+                game.Press(Keys.Enter);
+                Assert.False(Game1.GamePaused);
+                game.Hold(Keys.Right, 20);
+                Assert.True(player.absPosition.X > x);
+
+                game.Press(Keys.Escape);
+                game.Press(Keys.M);
+                Assert.False(Game1.GamePaused || Game1.gameStarted);
+                Assert.Equal(1, Level.levelNumber);
+                Assert.Equal(1, Comic.ComicNumber);
+
+                // the menu starts the story again
+                game.Press(Keys.Enter);
+                Assert.True(Game1.inComic);
+                game.Press(Keys.S);
+                game.StepUntil(() => Game1.gameStarted, 60, "level 1 again");
+                game.Step(5);
+
+                game.Press(Keys.Escape);
+                game.Press(Keys.Q);
+                Assert.True(Game1.exitGame);
+            }
+        }
+
+        [Fact]
+        public void WhenBobbinDiesGameOverShowsAndEnterRestartsTheLevel()
+        {
+            using (GameDriver game = new GameDriver())
+            {
+                game.StartLevel(1);
+                Player player = game.Field<Player>("player");
+
+                // keep walking into the first orange and let it bite
+                for (int frame = 0; frame < 4000 && !player.isDead; frame++)
+                {
+                    int toOrange = Level.monsterList[0].absPosition.X - player.absPosition.X;
+                    if (Math.Abs(toOrange) > 4)
+                        game.Hold(toOrange > 0 ? Keys.Right : Keys.Left, 1);
+                    else
+                        game.Step();
+                }
+                Assert.True(player.isDead);
+                Assert.False(Game1.GamePaused);
+
+                game.Press(Keys.Enter);
+                game.Step(2);
+                Assert.False(player.isDead);
+                Assert.Equal(200, player.absPosition.X);
+                Assert.Equal(player.MaxHp, player.CurrentHp);
+                Assert.Equal(1, Level.levelNumber);
+                Assert.True(Game1.gameStarted);
+            }
+        }
+    }
+}
