@@ -56,6 +56,7 @@ namespace BobbinsQuest.Tests
             {
                 total += frame;
                 GameTime time = new GameTime(total, frame);
+                FrameworkDispatcher.Update(); // as Game.DoUpdate does: returns finished sounds to the pool
                 update.Invoke(Game, new object[] { time });
                 draw.Invoke(Game, new object[] { time });
                 Game.GraphicsDevice.Present();
