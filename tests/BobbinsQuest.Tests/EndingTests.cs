@@ -4,6 +4,7 @@ using System.Linq;
 using System.Reflection;
 using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Input;
+using Microsoft.Xna.Framework.Media;
 using Xunit;
 
 namespace BobbinsQuest.Tests
@@ -58,6 +59,58 @@ namespace BobbinsQuest.Tests
             HighScores low = ShowTable(10);
             Assert.Equal(-1, FlashedRow(low));
             Assert.Equal(saved, File.ReadAllLines(file));
+        }
+
+        // level 6 is won as Game1 wins it when its event is held (player.NotFatKid), then A goes on
+        static HighScores PlayTheEnding(GameDriver game)
+        {
+            game.StartLevel(6);
+            game.Field<Player>("player").NotFatKid();
+            game.Step(30);
+            game.Press(Keys.A);
+            Assert.Equal(8, Comic.ComicNumber);
+            game.Step();
+            Assert.Equal("Credits", MediaPlayer.Queue.ActiveSong.Name);
+            game.Press(Keys.S);
+            game.StepUntil(() => Comic.ComicNumber == 9, 5, "comic 9");
+            game.Press(Keys.S);
+            game.StepUntil(() => Game1.inMiniGame && game.Field<bool>("transitioned"), 200, "the high scores");
+            game.Step(20);
+            Assert.Equal(7, Level.levelNumber);
+            return game.Field<HighScores>("highScoreScreen");
+        }
+
+        [Fact]
+        public void AfterLevelSixTheCreditsLeadToTheSavedHighScoresAndABackToTheMenu()
+        {
+            string file = NewDataFolder();
+            int score;
+            using (GameDriver game = new GameDriver())
+            {
+                Guide.SimulateTrialMode = false;
+
+                HighScores table = PlayTheEnding(game);
+                score = Level.CurrentScore;
+                Assert.True(score > 0);
+                Assert.Equal(0, FlashedRow(table));
+                Assert.Equal("Guest," + score, File.ReadAllLines(file)[0]);
+
+                game.Press(Keys.A);
+                Assert.False(Game1.inMiniGame || Game1.gameStarted || Game1.inComic);
+                Assert.Equal(1, Comic.ComicNumber);
+                Assert.Equal(0, Level.CurrentScore);
+
+            }
+
+            // the next game's ending reads the table the first one saved
+            using (GameDriver game = new GameDriver())
+            {
+                Guide.SimulateTrialMode = false;
+                PlayTheEnding(game);
+                string[] saved = File.ReadAllLines(file);
+                Assert.Equal(2, saved.Count(line => line.StartsWith("Guest,")));
+                Assert.Contains("Guest," + score, saved);
+            }
         }
 
         [Fact]

@@ -90,7 +90,7 @@ namespace BobbinsQuest.Tests
         /// </summary>
         public void StartLevel(int n)
         {
-            Comic.ComicNumber = n;
+            Comic.ComicNumber = n == 6 ? 7 : n; // level 6 follows comics 6 and 7
             Level.levelNumber = n;
             Comic.LoadComicResources();
             Game1.inComic = true;

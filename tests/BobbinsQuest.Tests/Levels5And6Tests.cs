@@ -133,5 +133,61 @@ namespace BobbinsQuest.Tests
                 Assert.False(bobbin.isDead);
             }
         }
+
+        static void Teleport(Player bobbin, int x)
+        {
+            bobbin.absPosition.X = x;
+            bobbin.relPosition.X = 400;
+            bobbin.CorrectBGLoc();
+        }
+
+        [Fact]
+        public void TheCliffGameComesOnceASecondFallIntoTheGapIsFatal()
+        {
+            using (GameDriver game = StartLevel(5))
+            {
+                Player bobbin = Bobbin(game);
+                Teleport(bobbin, 3100);
+                game.StepUntil(() => Game1.inMiniGame, 100, "the fall into the cliff game");
+                ClimbCliff(game);
+                game.Press(Keys.A);
+                game.Step(10);
+                Assert.Equal(3310, bobbin.absPosition.X);
+                Assert.False(bobbin.isFalling || bobbin.isDead);
+
+                game.Hold(Keys.Left, 10);
+                game.StepUntil(() => bobbin.isDead, 200, "the second fall");
+                Assert.False(Game1.inMiniGame);
+            }
+        }
+
+        [Fact]
+        public void ATankAtTheBridgeEndsLevelSixInGameOverAndEnterRestartsTheLevel()
+        {
+            using (GameDriver game = StartLevel(6))
+            {
+                Player bobbin = Bobbin(game);
+                Level.itemList.Clear(); // the defend marker on the way
+                Teleport(bobbin, 7100);
+                game.StepUntil(() => Level.enemyList.Exists(e => e.type == 13), 400, "the first tank");
+                Assert.True(game.Field<bool>("Level6EvenDone"));
+
+                game.Step(60);
+                Assert.False(Game1.EndEventFail);
+                Level.enemyList.Find(e => e.type == 13).pos.X = 500; // the tank has driven up to the bridge
+                game.Step();
+                Assert.True(Game1.EndEventFail);
+                int x = bobbin.absPosition.X;
+                game.Hold(Keys.Right, 10);
+                Assert.Equal(x, bobbin.absPosition.X);
+                Assert.False(Level.levelFinished);
+
+                game.Press(Keys.Enter);
+                game.Step();
+                Assert.False(Game1.EndEventFail || game.Field<bool>("Level6EvenDone"));
+                Assert.Equal(200, bobbin.absPosition.X);
+                Assert.Equal(6, Level.levelNumber);
+            }
+        }
     }
 }
