@@ -45,6 +45,20 @@ namespace BobbinsQuest.Tests
             get { return (List<Keys>)typeof(Keyboard).GetField("_keys", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null); }
         }
 
+        /// <summary>Reads a field of one of the game's objects that the game keeps to itself.</summary>
+        public static T Get<T>(object owner, string name)
+        {
+            return (T)owner.GetType().GetField(name, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
+        }
+
+        /// <summary>Puts Bobbin at x, with the screen scrolled around him as the game does.</summary>
+        public static void Teleport(Player bobbin, int x)
+        {
+            bobbin.absPosition.X = x;
+            bobbin.relPosition.X = 400;
+            bobbin.CorrectBGLoc();
+        }
+
         public T Field<T>(string name)
         {
             return (T)typeof(Game1).GetField(name, Hidden).GetValue(Game);

@@ -5,15 +5,12 @@ using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
 using Xunit;
 
+using static BobbinsQuest.Tests.GameDriver;
+
 namespace BobbinsQuest.Tests
 {
     public class Levels1And2Tests
     {
-        static T Private<T>(object owner, string name)
-        {
-            return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static).GetValue(owner);
-        }
-
         static T ComicField<T>(string name)
         {
             return (T)typeof(Comic).GetField(name, BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
@@ -71,7 +68,7 @@ namespace BobbinsQuest.Tests
                 game.StepUntil(() => !Level.monsterList.Contains(orange), 120, "the orange dies");
                 Assert.Equal(125, Level.CurrentScore);
                 Item slice = Level.itemList[Level.itemList.Count - 1];
-                Point sliceAt = Private<Point>(slice, "loc");
+                Point sliceAt = Get<Point>(slice, "loc");
                 Assert.Equal(orange.absPosition, sliceAt);
 
                 // walk to the slice, eat it: +1 xp, "+1xp" floats up
@@ -88,28 +85,21 @@ namespace BobbinsQuest.Tests
 
                 // the HUD shows what the player has
                 PlayerUI hud = game.Field<PlayerUI>("fruitUI");
-                Assert.Equal(bobbin.CurrentHp, Private<int>(hud, "hp"));
-                Assert.Equal(1, Private<int>(hud, "XpBar"));
-                Assert.Equal(125, Private<int>(hud, "score"));
-                Assert.Equal(9, Private<int>(hud, "seeds"));
+                Assert.Equal(bobbin.CurrentHp, Get<int>(hud, "hp"));
+                Assert.Equal(1, Get<int>(hud, "XpBar"));
+                Assert.Equal(125, Get<int>(hud, "score"));
+                Assert.Equal(9, Get<int>(hud, "seeds"));
 
                 // the marker at 2400 starts the RTS mini-game on Level01Mini01
                 game.StepUntil(() => { game.Hold(Keys.Right, 1); return Game1.inMiniGame; }, 400, "the marker");
                 Assert.Equal(2, Level.MiniGameCount);
                 RTSminigame rts = game.Field<RTSminigame>("minigame");
-                Assert.Equal(800, Private<Microsoft.Xna.Framework.Graphics.Texture2D>(rts, "battleGroundMap").Width);
-                game.StepUntil(() => Private<bool>(rts, "showScore"), 2500, "the battle's end");
+                Assert.Equal(800, Get<Microsoft.Xna.Framework.Graphics.Texture2D>(rts, "battleGroundMap").Width);
+                game.StepUntil(() => Get<bool>(rts, "showScore"), 2500, "the battle's end");
                 game.Press(Keys.A);
                 Assert.True(Game1.gameStarted);
                 Assert.False(Game1.inMiniGame);
             }
-        }
-
-        static void Teleport(Player bobbin, int x)
-        {
-            bobbin.absPosition.X = x;
-            bobbin.relPosition.X = 400;
-            bobbin.CorrectBGLoc();
         }
 
         [Fact]
@@ -137,7 +127,7 @@ namespace BobbinsQuest.Tests
                 Assert.True(boss.isDead);
                 game.Step();
                 Item juice = Level.itemList[Level.itemList.Count - 1];
-                Assert.Equal(boss.pos, Private<Point>(juice, "loc"));
+                Assert.Equal(boss.pos, Get<Point>(juice, "loc"));
                 Assert.False(Level.levelFinished);
 
                 game.Step(20);
@@ -176,8 +166,8 @@ namespace BobbinsQuest.Tests
                 game.StepUntil(() => Game1.inMiniGame, 200, "the flying mini-game");
                 Assert.True(bobbin.absPosition.Y < 0);
                 FlyingMiniGame flight = game.Field<FlyingMiniGame>("minigame2");
-                game.StepUntil(() => Private<bool>(flight, "ShowScore"), 400, "the crash");   // no lift: it falls
-                Assert.False(Private<bool>(flight, "playerWins"));
+                game.StepUntil(() => Get<bool>(flight, "ShowScore"), 400, "the crash");   // no lift: it falls
+                Assert.False(Get<bool>(flight, "playerWins"));
                 int score = Level.CurrentScore;
                 game.Press(Keys.A);
                 Assert.True(Game1.gameStarted);
@@ -214,7 +204,7 @@ namespace BobbinsQuest.Tests
                 Assert.True(boss.isDead);
                 game.Step();
                 Item split = Level.itemList[Level.itemList.Count - 1];
-                Assert.Equal(boss.pos, Private<Point>(split, "loc"));
+                Assert.Equal(boss.pos, Get<Point>(split, "loc"));
 
                 game.Step(20);
                 game.Press(Keys.Up);

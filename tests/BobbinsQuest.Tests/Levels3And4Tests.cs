@@ -6,16 +6,13 @@ using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Input;
 using Xunit;
 
+using static BobbinsQuest.Tests.GameDriver;
+
 namespace BobbinsQuest.Tests
 {
     public class Levels3And4Tests
     {
         const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;
-
-        static T Get<T>(object o, string name)
-        {
-            return (T)o.GetType().GetField(name, Any).GetValue(o);
-        }
 
         static bool Exiting(GameDriver game)
         {

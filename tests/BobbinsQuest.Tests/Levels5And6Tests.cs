@@ -6,6 +6,8 @@ using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Input;
 using Xunit;
 
+using static BobbinsQuest.Tests.GameDriver;
+
 namespace BobbinsQuest.Tests
 {
     public class Levels5And6Tests
@@ -13,11 +15,6 @@ namespace BobbinsQuest.Tests
         static List<Keys> Down
         {
             get { return (List<Keys>)typeof(Keyboard).GetField("_keys", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null); }
-        }
-
-        static T Get<T>(object o, string name)
-        {
-            return (T)o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance).GetValue(o);
         }
 
         static GameDriver StartLevel(int n, params Keys[] menuKeys)
@@ -132,13 +129,6 @@ namespace BobbinsQuest.Tests
                 Assert.NotNull(game.Field<object>("seedMort"));
                 Assert.False(bobbin.isDead);
             }
-        }
-
-        static void Teleport(Player bobbin, int x)
-        {
-            bobbin.absPosition.X = x;
-            bobbin.relPosition.X = 400;
-            bobbin.CorrectBGLoc();
         }
 
         [Fact]
