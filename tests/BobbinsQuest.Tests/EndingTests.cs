@@ -100,6 +100,11 @@ namespace BobbinsQuest.Tests
                 Assert.Equal(1, Comic.ComicNumber);
                 Assert.Equal(0, Level.CurrentScore);
 
+                // Enter starts the next game at level 1 again
+                game.Press(Keys.Enter);
+                game.Press(Keys.S);
+                game.StepUntil(() => Game1.gameStarted, 60, "level 1");
+                Assert.Equal(1, Level.levelNumber);
             }
 
             // the next game's ending reads the table the first one saved
@@ -124,10 +129,15 @@ namespace BobbinsQuest.Tests
                 Assert.False(Game1.inComic);
                 Assert.Equal(1, Level.levelNumber);
 
+                // the menu as a finished game leaves it: the ending's level 0, which Reset turns into 1
+                Level.levelFinished = true;
+                Level.levelNumber = 0;
                 Guide.SimulateTrialMode = false;
                 game.PressPad(cheat);
                 Assert.True(Game1.inComic);
                 Assert.Equal(7, Comic.ComicNumber);
+                game.Press(Keys.S);
+                game.StepUntil(() => Game1.gameStarted, 60, "level 6");
                 Assert.Equal(6, Level.levelNumber);
             }
         }

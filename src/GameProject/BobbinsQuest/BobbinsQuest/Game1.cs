@@ -1898,6 +1898,7 @@ namespace BobbinsQuest
             {
                 Comic.ComicNumber = 7;
                 Level.levelNumber = 6;
+                Level.levelFinished = false;
                 Comic.LoadComicResources();
                 inComic = true;
             }
