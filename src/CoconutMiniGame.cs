@@ -292,6 +292,8 @@ namespace BobbinsQuest
             if (showScore)
             {
                 HandleInput();
+                LastState = CurrentState;
+                lastGPstate = curGPstate;
             }
         }
 
@@ -469,9 +471,6 @@ namespace BobbinsQuest
                     anim = 0;
                 }
             }
-
-            LastState = CurrentState;
-            lastGPstate = curGPstate;
         }
 
         public void CheckForPause()

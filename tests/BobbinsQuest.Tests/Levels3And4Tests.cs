@@ -110,6 +110,9 @@ namespace BobbinsQuest.Tests
 
                 game.StepUntil(() => game.Field<bool>("transitioned"), 200, "the transition");
                 CoconutMiniGame mini = game.Field<CoconutMiniGame>("minigame3");
+                game.Press(Keys.Escape); // Escape pauses while Bobbin holds the coconut too
+                Assert.True(Game1.GamePaused);
+                game.Press(Keys.Enter);
                 game.Press(Keys.A); // pass the coconut round the minions
                 game.StepUntil(() => Get<bool>(mini, "showScore"), 1200, "the explosion");
                 game.Press(Keys.A);
