@@ -319,6 +319,8 @@ namespace BobbinsQuest
             lastTime = 0;
             layer = 0.9f;
             lockTime = 0;
+            hitCooldown = 0;
+            seedTimer = 0;
         }
 
         public bool InHitBox(Player player)

@@ -188,6 +188,29 @@ namespace BobbinsQuest.Tests
         }
 
         [Fact]
+        public void AfterBobbinDiesAtTheMelonTheRestartedMelonSpitsAndHurtsAtOnce()
+        {
+            using (GameDriver game = new GameDriver())
+            {
+                Guide.SimulateTrialMode = false;
+                game.StartLevel(4);
+                Player bobbin = Bobbin(game);
+                MelonBoss boss = game.Field<MelonBoss>("melonBoss");
+                Level.itemList.Clear();   // the maze markers on the way
+                Teleport(bobbin, 17455);
+                game.StepUntil(() => bobbin.isDead, 1200, "Bobbin dead at the melon");
+                game.Press(Keys.Enter);
+
+                Level.itemList.Clear();
+                Teleport(bobbin, 17455);
+                game.Step(60); // touching it hurts before its first volley
+                Assert.True(bobbin.CurrentHp < bobbin.MaxHp);
+                var seeds = Get<System.Collections.Generic.List<MelonSeedShot>>(boss, "seedList");
+                game.StepUntil(() => seeds.Exists(s => boss.pos.X - s.pos.X < 100), 60, "a new seed at its mouth");
+            }
+        }
+
+        [Fact]
         public void SeedRainHurtsBobbinOnlyWhenItHitsHimAndStopsPastTheMelonArena()
         {
             using (GameDriver game = new GameDriver())
