@@ -109,6 +109,7 @@ namespace BobbinsQuest
 
            shakeTime = 0;
            frameLock = false;
+           frameShake = 0;
        }
 
        /// <summary>

@@ -45,6 +45,33 @@ namespace BobbinsQuest.Tests
         }
 
         [Fact]
+        public void LeavingForTheMenuAsTheOrangeBossLandsStopsTheShakeAndItsNextLeapLands()
+        {
+            using (GameDriver game = new GameDriver())
+            {
+                game.StartLevel(1);
+                Player bobbin = game.Field<Player>("player");
+                Level.itemList.Clear();   // the mini-game markers on the way
+                GameDriver.Teleport(bobbin, 9200);
+                int frames = 0;
+                game.StepUntil(() => { frames++; return FruitEffects.frameShake == 4; }, 1500, "its leap lands");
+
+                game.Press(Keys.Escape);
+                game.Press(Keys.M);
+                game.Press(Keys.Enter);
+                game.Press(Keys.S);
+                game.StepUntil(() => Game1.gameStarted, 60, "level 1 again");
+                game.Step(3);
+                Assert.Equal(0, FruitEffects.frameShake);
+
+                // the new boss takes the same two dashes and leap
+                Level.itemList.Clear();
+                GameDriver.Teleport(bobbin, 9200);
+                game.StepUntil(() => FruitEffects.frameShake != 0, frames + 60, "its next leap lands");
+            }
+        }
+
+        [Fact]
         public void WhenBobbinDiesGameOverShowsAndEnterRestartsTheLevel()
         {
             using (GameDriver game = new GameDriver())

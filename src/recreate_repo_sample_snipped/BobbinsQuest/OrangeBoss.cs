@@ -402,6 +402,9 @@ namespace BobbinsQuest
             lastTime = 0;
             layer = 0.9f;
             lockTime = 0;
+            timeLock = false;
+            isLanded = false;
+            hitCooldown = 0;
             speed = 4;
             targetDashLocation = 0;
             xCenter = 0;
