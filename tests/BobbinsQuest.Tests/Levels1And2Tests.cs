@@ -95,6 +95,15 @@ namespace BobbinsQuest.Tests
                 Assert.Equal(2, Level.MiniGameCount);
                 RTSminigame rts = game.Field<RTSminigame>("minigame");
                 Assert.Equal(800, Get<Microsoft.Xna.Framework.Graphics.Texture2D>(rts, "battleGroundMap").Width);
+
+                // the cannon has two shots: a third press fires nothing
+                game.StepUntil(() => !Get<bool>(rts, "Instructing"), 300, "the instructions");
+                for (int shot = 0; shot < 3; shot++)
+                {
+                    game.Press(Keys.A);
+                    Assert.Equal(shot < 2, Get<bool>(rts, "projectileInFlight"));
+                    game.StepUntil(() => !Get<bool>(rts, "projectileInFlight"), 200, "the shot lands");
+                }
                 game.StepUntil(() => Get<bool>(rts, "showScore"), 2500, "the battle's end");
                 game.Press(Keys.A);
                 Assert.True(Game1.gameStarted);

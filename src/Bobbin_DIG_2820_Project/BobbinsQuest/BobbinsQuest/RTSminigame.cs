@@ -761,6 +761,7 @@ namespace BobbinsQuest
                 {
                     Sound.Play(Sounds.Spit);
                     projectileInFlight = true;
+                    numOfProjectiles--;
                     projectilePos.X = 55 + appleCannon.Width / 2;
                     projectilePos.Y = 530;
                     projectileSize = 32;
