@@ -37,6 +37,7 @@ namespace BobbinsQuest
 
         public bool gameOver;
         bool showDeviceChooseOnce;
+        bool deviceChosen;
         int playerScoreIndex;
         bool InTextEntering;
         bool scoreEntered;
@@ -117,7 +118,7 @@ namespace BobbinsQuest
             }
 
             // User Does not want to sign/use a device
-            if ((storageDevice == null) && (showDeviceChooseOnce))
+            if ((storageDevice == null) && (deviceChosen))
             {
                 dataloaded = true; // data is loaded, aka. did nothing
                 scoreEntered = true;
@@ -285,6 +286,7 @@ namespace BobbinsQuest
             // when the user has clicked elsewhere and selected a device,
             // save off the device
             storageDevice = Guide.EndShowStorageDeviceSelector(result);
+            deviceChosen = true;
         }
 
         public bool IsKeyKit(Keys key)
