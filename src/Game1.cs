@@ -219,7 +219,7 @@ namespace BobbinsQuest
         bool doReset = false;
         bool itemAdded = false;
         bool MG5_done = false; // if the player left the version of the 5th mini game
-        bool Level6EvenDone = false;
+        bool Level6EventDone = false;
         bool LockScreenScroll = false;
         public static bool exitGame = false;
         public static bool inComic = false;
@@ -964,16 +964,16 @@ namespace BobbinsQuest
                             // update the alt target chosing method for the army so they don't target bobbin if in a dumb place
                             NewEnemy.SetAltTarget(player.absPosition);
 
-                            if (player.absPosition.X > 7000 && !Level6EvenDone)
+                            if (player.absPosition.X > 7000 && !Level6EventDone)
                             {
                                 int timer = 60 + (15 * (int)gameDifficulty);
 
                                 level6event = new TimedEvent(timer, "Hold the line!", "Prepare to destroy the bridge!");
-                                Level6EvenDone = true;
+                                Level6EventDone = true;
                                 friendGen.Retreat();
                             }
 
-                            if (Level6EvenDone)
+                            if (Level6EventDone)
                             {
                                 if(totalGameTimeMS - TankGenTime > 5000)
                                 {
@@ -1178,7 +1178,7 @@ namespace BobbinsQuest
 
                 FloatingText.Draw(mainSpriteBatch, gameFont);
 
-                if (Level.levelNumber == 6 && Level6EvenDone)
+                if (Level.levelNumber == 6 && Level6EventDone)
                 {
                     level6event.Draw(mainSpriteBatch, gameFont, bigFont);
                 }
@@ -1366,7 +1366,7 @@ namespace BobbinsQuest
                     bananaTex = Content.Load<Texture2D>(@".\Textures\Banana");
                     bananaDeathTex = Content.Load<Texture2D>(@".\Textures\BananaDeath");
                     orangeBossTex = Content.Load<Texture2D>(@".\Textures\OrangeBoss");
-                    orangeBoss.Inialize(orangeBossTex);
+                    orangeBoss.Initialize(orangeBossTex);
                     orangeBossDeathTex = Content.Load<Texture2D>(@".\Textures\OrangeBossDeath");
                     orangeBoss.Reset();
                     itemTextures = Content.Load<Texture2D>(@".\Textures\ITEMS");
@@ -1442,7 +1442,7 @@ namespace BobbinsQuest
                     MangoTexture = Content.Load<Texture2D>(@".\Textures\Mango");
                     PineappleBossTexture = Content.Load<Texture2D>(@".\Textures\PineappleBoss");
                     GreyTexture = Content.Load<Texture2D>(@".\Textures\GreyRectangle");
-                    pineappleBoss.Inialize(PineappleBossTexture, GreyTexture);
+                    pineappleBoss.Initialize(PineappleBossTexture, GreyTexture);
                     pineappleBoss.Reset();
                     itemTextures = Content.Load<Texture2D>(@".\Textures\ITEMS");
 
@@ -1538,9 +1538,9 @@ namespace BobbinsQuest
                     break;
                 case 6:
                     SeedMortarHO = false; // Seed Mortar Has Occured
-                    Level6EvenDone = false;
+                    Level6EventDone = false;
                     seedMort = null;
-                    Level6EvenDone = false;
+                    Level6EventDone = false;
                     level6event = null;
                     EndEventFail = false;
 

@@ -235,7 +235,7 @@ namespace BobbinsQuest
 
             if (scoreEntered)
             {
-                if (IsKeyKit(Keys.A) || (IsButtonHit(Buttons.A)) || (IsButtonHit(Buttons.Start)))
+                if (IsKeyHit(Keys.A) || (IsButtonHit(Buttons.A)) || (IsButtonHit(Buttons.Start)))
                 {
                     this.gameOver = true;
                 }
@@ -289,7 +289,7 @@ namespace BobbinsQuest
             deviceChosen = true;
         }
 
-        public bool IsKeyKit(Keys key)
+        public bool IsKeyHit(Keys key)
         {
             if (CurrentState.IsKeyDown(key) && LastState.IsKeyUp(key))
             {

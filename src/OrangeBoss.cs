@@ -81,7 +81,7 @@ namespace BobbinsQuest
             noHitPlayer = false;
         }
 
-        public void Inialize(Texture2D tex)
+        public void Initialize(Texture2D tex)
         {
             bossTexture = tex;
             numOfFrames = 8;

@@ -73,7 +73,7 @@ namespace BobbinsQuest
         }
 
 
-        public void Inialize(Texture2D tex, Texture2D cover)
+        public void Initialize(Texture2D tex, Texture2D cover)
         {
             coverTexture = cover;
             bossTexture = tex;

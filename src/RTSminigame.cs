@@ -13,7 +13,7 @@ namespace BobbinsQuest
 {
     class RTSminigame
     {
-        Texture2D armyTexture, enemyTexutre, target, projectileTexture, appleCannon,InstructBubbleTex, battleGroundMap;
+        Texture2D armyTexture, enemyTexture, target, projectileTexture, appleCannon,InstructBubbleTex, battleGroundMap;
         SpriteEffects enemyFlip;
         Point targetPos;
         int targetDiameter, totalScoreChange;
@@ -95,18 +95,18 @@ namespace BobbinsQuest
             startX = 0;
         }
 
-        public void Initialize(Texture2D army,Texture2D enemy,Texture2D targetPeice, Texture2D seed, Texture2D cannon, ContentManager content, int monsterType, Texture2D instructions)
+        public void Initialize(Texture2D army,Texture2D enemy,Texture2D targetPiece, Texture2D seed, Texture2D cannon, ContentManager content, int monsterType, Texture2D instructions)
         {
             Instructing = true;
             InstructTime = 0;
             InstructBubbleTex = instructions;
             armyTexture = army;
-            enemyTexutre = enemy;
+            enemyTexture = enemy;
             String path;
             path = (".\\Textures\\Level" + Level.levelNumber.ToString() + "\\Level0" + Level.levelNumber.ToString() + "Mini0" + Level.MiniGameCount.ToString());
             battleGroundMap = content.Load<Texture2D>(path);
             Level.MiniGameCount++;
-            target = targetPeice;
+            target = targetPiece;
             projectileTexture = seed;
             appleCannon = cannon;
             playerSize=appleCannon.Width;
@@ -133,26 +133,26 @@ namespace BobbinsQuest
                     enemyMoveFrame = 0;
                     enemyAttackFrame = 0;
                     enemyNumOfFrames = 4;
-                    enemyFrameWidth=enemyTexutre.Width/enemyNumOfFrames;
+                    enemyFrameWidth=enemyTexture.Width/enemyNumOfFrames;
                     enemyOrig = new Vector2(enemyFrameWidth/2f,enemyFrameWidth/2f);
                     break;
                 case 1:
                     enemyMoveFrame = 1;
                     enemyAttackFrame = 2;
                     enemyNumOfFrames = 12;
-                    enemyFrameWidth=enemyTexutre.Width/enemyNumOfFrames;
+                    enemyFrameWidth=enemyTexture.Width/enemyNumOfFrames;
                     break;
                 case 2:
                     enemyMoveFrame = 1;
                     enemyAttackFrame = 2;
                     enemyNumOfFrames = 12;
-                    enemyFrameWidth = enemyTexutre.Width / enemyNumOfFrames;
+                    enemyFrameWidth = enemyTexture.Width / enemyNumOfFrames;
                     break;
                 default:
                     enemyMoveFrame = 1;
                     enemyAttackFrame = 2;
                     enemyNumOfFrames = 12;
-                    enemyFrameWidth = enemyTexutre.Width / enemyNumOfFrames;
+                    enemyFrameWidth = enemyTexture.Width / enemyNumOfFrames;
                     break;
             }
             
@@ -521,13 +521,13 @@ namespace BobbinsQuest
                     }
                     else if (enemies[i].isAttacking)
                     {
-                        spriteBatch.Draw(enemyTexutre, new Rectangle(enemies[i].pos.X, enemies[i].pos.Y, enemies[i].size, enemies[i].size),
+                        spriteBatch.Draw(enemyTexture, new Rectangle(enemies[i].pos.X, enemies[i].pos.Y, enemies[i].size, enemies[i].size),
                    new Rectangle((animEnemy % enemyNumOfFrames) * enemyFrameWidth, enemies[i].state * enemyFrameWidth, enemyFrameWidth, enemyFrameWidth),
                    Color.White, 0.0f, enemyOrig, enemyFlip, .9f);
                     }
                     else
                     {
-                        spriteBatch.Draw(enemyTexutre, new Rectangle(enemies[i].pos.X, enemies[i].pos.Y, enemies[i].size, enemies[i].size),
+                        spriteBatch.Draw(enemyTexture, new Rectangle(enemies[i].pos.X, enemies[i].pos.Y, enemies[i].size, enemies[i].size),
                         new Rectangle((animEnemy % enemyNumOfFrames) * enemyFrameWidth, enemies[i].state * enemyFrameWidth, enemyFrameWidth, enemyFrameWidth),
                         Color.White, enemies[i].rot, enemyOrig, enemyFlip, .9f);
                     }

@@ -117,7 +117,7 @@ namespace BobbinsQuest.Tests
                 game.StepUntil(() => game.Field<bool>("transitioned"), 200, "the defend mini-game");
                 Swing(game, () => !Game1.inMiniGame, 3000, "the defend mini-game's end");
 
-                Walk(game, Keys.Right, () => game.Field<bool>("Level6EvenDone"), 400, "the bridge");
+                Walk(game, Keys.Right, () => game.Field<bool>("Level6EventDone"), 400, "the bridge");
                 Assert.Contains(Level.enemyList, e => e.type == 13 && e.pos.X == Level.TotalLevelWidth - 800);
 
                 // back off towards the start and hold there until the time is up
@@ -160,7 +160,7 @@ namespace BobbinsQuest.Tests
                 Level.itemList.Clear(); // the defend marker on the way
                 Teleport(bobbin, 7100);
                 game.StepUntil(() => Level.enemyList.Exists(e => e.type == 13), 400, "the first tank");
-                Assert.True(game.Field<bool>("Level6EvenDone"));
+                Assert.True(game.Field<bool>("Level6EventDone"));
 
                 game.Step(60);
                 Assert.False(Game1.EndEventFail);
@@ -174,7 +174,7 @@ namespace BobbinsQuest.Tests
 
                 game.Press(Keys.Enter);
                 game.Step();
-                Assert.False(Game1.EndEventFail || game.Field<bool>("Level6EvenDone"));
+                Assert.False(Game1.EndEventFail || game.Field<bool>("Level6EventDone"));
                 Assert.Equal(200, bobbin.absPosition.X);
                 Assert.Equal(6, Level.levelNumber);
             }
