@@ -158,9 +158,9 @@ namespace BobbinsQuest
             {
                 if (CoconutOwner[1])
                 {
-                    Vector2 b = new Vector2(TargetPos.X, TargetPos.Y);
-                    Vector2 a = new Vector2(CoconutPos.X, CoconutPos.Y);
-                    float distance = Vector2.Distance(b, a);
+                    Vector2 targetVec = new Vector2(TargetPos.X, TargetPos.Y);
+                    Vector2 coconutVec = new Vector2(CoconutPos.X, CoconutPos.Y);
+                    float distance = Vector2.Distance(targetVec, coconutVec);
                     if (!InPlace && distance < 10)
                     {
                         InPlace = true;
@@ -187,9 +187,9 @@ namespace BobbinsQuest
 
                 else if (CoconutOwner[2])
                 {
-                    Vector2 b = new Vector2(TargetPos.X, TargetPos.Y);
-                    Vector2 a = new Vector2(CoconutPos.X, CoconutPos.Y);
-                    float distance = Vector2.Distance(b, a);
+                    Vector2 targetVec = new Vector2(TargetPos.X, TargetPos.Y);
+                    Vector2 coconutVec = new Vector2(CoconutPos.X, CoconutPos.Y);
+                    float distance = Vector2.Distance(targetVec, coconutVec);
                     if (!InPlace && distance < 10)
                     {
                         InPlace = true;
@@ -216,9 +216,9 @@ namespace BobbinsQuest
 
                 else if (CoconutOwner[3])
                 {
-                    Vector2 b = new Vector2(TargetPos.X, TargetPos.Y);
-                    Vector2 a = new Vector2(CoconutPos.X, CoconutPos.Y);
-                    float distance = Vector2.Distance(b, a);
+                    Vector2 targetVec = new Vector2(TargetPos.X, TargetPos.Y);
+                    Vector2 coconutVec = new Vector2(CoconutPos.X, CoconutPos.Y);
+                    float distance = Vector2.Distance(targetVec, coconutVec);
                     if (!InPlace && distance < 10)
                     {
                         InPlace = true;
@@ -245,9 +245,9 @@ namespace BobbinsQuest
 
                 else if (CoconutOwner[0])
                 {
-                    Vector2 b = new Vector2(TargetPos.X, TargetPos.Y);
-                    Vector2 a = new Vector2(CoconutPos.X, CoconutPos.Y);
-                    float distance = Vector2.Distance(b, a);
+                    Vector2 targetVec = new Vector2(TargetPos.X, TargetPos.Y);
+                    Vector2 coconutVec = new Vector2(CoconutPos.X, CoconutPos.Y);
+                    float distance = Vector2.Distance(targetVec, coconutVec);
                     if (!InPlace && distance < 15)
                     {
                         InPlace = true;

@@ -197,11 +197,11 @@ namespace BobbinsQuest
                         if (monsterType == 0)
                         {
 
-                            Vector2 shroom = new Vector2();
-                            shroom.X = player.seedPos.X;
-                            shroom.Y = player.seedPos.Y;
+                            Vector2 seedVec = new Vector2();
+                            seedVec.X = player.seedPos.X;
+                            seedVec.Y = player.seedPos.Y;
 
-                            float distance = Vector2.Distance(new Vector2() { X = (float)this.absPosition.X, Y = (float)this.absPosition.Y }, shroom);
+                            float distance = Vector2.Distance(new Vector2() { X = (float)this.absPosition.X, Y = (float)this.absPosition.Y }, seedVec);
                             if (Math.Abs(distance) < 32)
                             {
                                 isDying = true;

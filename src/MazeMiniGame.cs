@@ -848,10 +848,10 @@ namespace BobbinsQuest
         Close to death from the grape that resolves to a game over screen.*/
         public bool InEnemyRadius(GrapeArmy grape)
         {
-            Vector2 pos1 = new Vector2(pos.X, pos.Y);
-            Vector2 pos2 = new Vector2(grape.grapePos.X, grape.grapePos.Y);
+            Vector2 playerPos = new Vector2(pos.X, pos.Y);
+            Vector2 grapePos = new Vector2(grape.grapePos.X, grape.grapePos.Y);
 
-            float length = Vector2.Distance(pos1, pos2);
+            float length = Vector2.Distance(playerPos, grapePos);
             if (length < 75)
             {
                 playerCaught = true;

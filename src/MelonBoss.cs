@@ -268,11 +268,11 @@ namespace BobbinsQuest
         {
             if(Math.Abs(pos.X - player.absPosition.X) < 900)
             {
-                Point pos2;
-                pos2.X = player.relPosition.X + (pos.X - player.absPosition.X);
-                pos2.Y = pos.Y;
+                Point drawPos;
+                drawPos.X = player.relPosition.X + (pos.X - player.absPosition.X);
+                drawPos.Y = pos.Y;
 
-                spriteBatch.Draw(bossTexture, new Rectangle(pos2.X, pos2.Y, frameWidth, frameHeight),
+                spriteBatch.Draw(bossTexture, new Rectangle(drawPos.X, drawPos.Y, frameWidth, frameHeight),
                     new Rectangle(((anim % numOfFrames) * frameWidth), CurrentState * frameHeight,
                     frameWidth, frameHeight),
                     Color.White, rot, origin, flip, layer);

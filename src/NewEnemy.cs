@@ -1289,16 +1289,16 @@ namespace BobbinsQuest
         {
             if (pos.X - player.absPosition.X < 900) //at least on screen
             {
-                Point v1 = new Point();
-                v1.X = player.relPosition.X + (pos.X - player.absPosition.X);
-                v1.Y = pos.Y;
+                Point drawLoc = new Point();
+                drawLoc.X = player.relPosition.X + (pos.X - player.absPosition.X);
+                drawLoc.Y = pos.Y;
 
                 if (type != 11 && type != 12) //vines have different rotation systems
                 {
                     spriteBatch.Draw(
                         myTexture,
-                        new Rectangle(v1.X,
-                            v1.Y,
+                        new Rectangle(drawLoc.X,
+                            drawLoc.Y,
                             size.X, size.Y),
                         new Rectangle((anim % NumOfFrames) * FrameWidth, CurrentState * FrameHeight, FrameWidth, FrameHeight),
                         Color.White,
@@ -1313,8 +1313,8 @@ namespace BobbinsQuest
                     {
                         spriteBatch.Draw(
                         myTexture,
-                        new Rectangle(v1.X,
-                            v1.Y,
+                        new Rectangle(drawLoc.X,
+                            drawLoc.Y,
                             size.X, size.Y),
                         new Rectangle(CurrentState* FrameWidth, (anim % NumOfFrames) * FrameHeight, FrameWidth, FrameHeight),
                         Color.White,
@@ -1327,8 +1327,8 @@ namespace BobbinsQuest
                     {
                         spriteBatch.Draw(
                         myTexture,
-                        new Rectangle(v1.X,
-                            v1.Y,
+                        new Rectangle(drawLoc.X,
+                            drawLoc.Y,
                             size.X, size.Y),
                         new Rectangle(CurrentState* FrameWidth, (anim % NumOfFrames) * FrameHeight, FrameWidth, FrameHeight),
                         Color.White,

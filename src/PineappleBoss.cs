@@ -424,9 +424,9 @@ namespace BobbinsQuest
                 drawPoint.X = player.relPosition.X + (pos.X - player.absPosition.X);
                 drawPoint.Y = pos.Y;
 
-                Point hitBoxDrawing = new Point();
-                hitBoxDrawing.X = player.relPosition.X + (coverPos.X - player.absPosition.X);
-                hitBoxDrawing.Y = coverPos.Y;
+                Point coverDrawPos = new Point();
+                coverDrawPos.X = player.relPosition.X + (coverPos.X - player.absPosition.X);
+                coverDrawPos.Y = coverPos.Y;
 
                 if (!isDead)
                 {
@@ -434,7 +434,7 @@ namespace BobbinsQuest
                     int actualSpriteWidth = (int)(1.5f * frameWidth);
                     int actualSpriteHeight = (int)(1.5f * frameHeight);
                     spriteBatch.Draw(bossTexture, new Rectangle(drawPoint.X, drawPoint.Y, actualSpriteWidth, actualSpriteHeight), new Rectangle(CurrentState * frameWidth, (anim % numOfFrames) * frameHeight, frameWidth, frameHeight), Color.White, rot, origin, flip, layer);
-                    spriteBatch.Draw(coverTexture, new Rectangle(hitBoxDrawing.X, hitBoxDrawing.Y, coverTexture.Width + 300, coverTexture.Height), Color.White);
+                    spriteBatch.Draw(coverTexture, new Rectangle(coverDrawPos.X, coverDrawPos.Y, coverTexture.Width + 300, coverTexture.Height), Color.White);
                 }
               
                 

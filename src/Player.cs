@@ -585,18 +585,18 @@ namespace BobbinsQuest
 
             if (isJumping)
             {
-                int seedGroundX;
+                int groundCheckX;
                 if (direction == 1)
                 {
-                    seedGroundX = absPosition.X + (32);
+                    groundCheckX = absPosition.X + (32);
                 }
                 else
                 {
-                    seedGroundX = absPosition.X - (32);
+                    groundCheckX = absPosition.X - (32);
                 }
-                int seedGround = Level.FindGround(seedGroundX, absPosition.Y);
-                int distanceFromSeed = absPosition.Y - seedGround;
-                if (distanceFromSeed < 32)
+                int groundAhead = Level.FindGround(groundCheckX, absPosition.Y);
+                int distanceFromGround = absPosition.Y - groundAhead;
+                if (distanceFromGround < 32)
                 {
                     relPosition.Y -= 12;
                     absPosition.Y -= 12;

@@ -457,9 +457,9 @@ namespace BobbinsQuest
 
                     if (armies.Count > 0 & enemies.Count > 0)
                     {
-                        int num1 = randomGenerator.Next(0, 100);
-                        int num2 = randomGenerator.Next(0, 100);
-                        if (num1 > num2)
+                        int armyRoll = randomGenerator.Next(0, 100);
+                        int enemyRoll = randomGenerator.Next(0, 100);
+                        if (armyRoll > enemyRoll)
                         {
                             int enIndex = randomGenerator.Next(0, enemies.Count - 1);
                             enemies[enIndex].hp--;
