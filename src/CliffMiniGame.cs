@@ -415,7 +415,7 @@ namespace BobbinsQuest
 
                 if (IsKeyHit(Keys.S) || IsKeyHit(Keys.Space) || IsButtonHit(Buttons.A) || IsButtonHit(Buttons.B))	// JUMP
                 {
-                    if (isJumping == false && isFalling == false && isJumping == false && isFalling == false)
+                    if (isJumping == false && isFalling == false)
                     {
                         isJumping = true;
                         JumpTime = CurrentTime;

@@ -172,7 +172,7 @@ namespace BobbinsQuest
                             }
                         }
                         yRot += 0.1f;
-                        pos.Y = (int)((float)200 + (float)10.0f * Math.Cos(yRot));
+                        pos.Y = (int)(200 + 10 * Math.Cos(yRot));
 
                     }
 

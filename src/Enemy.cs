@@ -246,14 +246,14 @@ namespace BobbinsQuest
                     
                     if (isHit == false)
                     {
-                        if (InPineappleHitBox(player.absPosition, (int)player.hitBoxSize) && player.isAttacking == false && player.isHit == false)     // Check hitting player
+                        if (InPineappleHitBox(player.absPosition, player.hitBoxSize) && player.isAttacking == false && player.isHit == false)     // Check hitting player
                         {
-                            player.CurrentHp -= 5 * (int)Game1.gameDifficulty;;
+                            player.CurrentHp -= 5 * (int)Game1.gameDifficulty;
                             player.DamagePlayer();
                         }
                         else
                         {
-                            if (InPineappleHitBox(player.absPosition, (int)player.hitBoxSize + 8) && player.isAttacking == true)        // Check return blow
+                            if (InPineappleHitBox(player.absPosition, player.hitBoxSize + 8) && player.isAttacking == true)        // Check return blow
                             {
                                 if (Level.levelNumber == 2)
                                 {

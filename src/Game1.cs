@@ -379,7 +379,7 @@ namespace BobbinsQuest
                     MediaPlayer.Play(currentSong);
                 }
 
-                Comic.Update((int)gameTime.ElapsedGameTime.Milliseconds);
+                Comic.Update(gameTime.ElapsedGameTime.Milliseconds);
 
                 if (Comic.ComicFinished)
                 {

@@ -147,7 +147,7 @@ namespace BobbinsQuest
                     this.origin.X = size.X / 2;
                     this.origin.Y = size.Y;
                     this.hp = 2;
-                    pos.Y = Level.FindGround(pos.X, pos.Y); //Set to gro
+                    pos.Y = Level.FindGround(pos.X, pos.Y); //Set to ground
                     break;
                 case 7:
                     size.X = 32;

@@ -693,7 +693,7 @@ namespace BobbinsQuest
 
         public bool IsThumbRightPressed()
         {
-            if ((curGPstate.ThumbSticks.Left.X > (float)0.0))
+            if ((curGPstate.ThumbSticks.Left.X > 0.0f))
             {
                 return true;
             }
@@ -702,7 +702,7 @@ namespace BobbinsQuest
 
         public bool IsThumbLeftPressed()
         {
-            if ((curGPstate.ThumbSticks.Left.X < (float)0.0))
+            if ((curGPstate.ThumbSticks.Left.X < 0.0f))
             {
                 return true;
             }
@@ -710,7 +710,7 @@ namespace BobbinsQuest
         }
         public bool IsThumbUpPressed()
         {
-            if ((curGPstate.ThumbSticks.Left.Y > (float)0.0))
+            if ((curGPstate.ThumbSticks.Left.Y > 0.0f))
             {
                 return true;
             }
@@ -718,7 +718,7 @@ namespace BobbinsQuest
         }
         public bool IsThumbDownPressed()
         {
-            if ((curGPstate.ThumbSticks.Left.Y < (float)0.0))
+            if ((curGPstate.ThumbSticks.Left.Y < 0.0f))
             {
                 return true;
             }
@@ -779,7 +779,7 @@ namespace BobbinsQuest
                     vend = Vector2.Normalize(vend);
                     
                     endRot = (float)(Math.Acos(Vector2.Dot(vx, vend)) * (-1.0));
-                    startRot = endRot - Microsoft.Xna.Framework.MathHelper.Pi;
+                    startRot = endRot - MathHelper.Pi;
                     projectileRot = startRot;
 
                     playerRecoil = true;
