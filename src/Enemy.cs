@@ -257,11 +257,11 @@ namespace BobbinsQuest
                             {
                                 if (Level.levelNumber == 2)
                                 {
-                                    FruitEffects.QueueEffect(3, this.absPosition.X, this.absPosition.Y - 190, 300, Color.Yellow);
+                                    FruitEffects.QueueEffect((int)Level.EffectType.Spark, this.absPosition.X, this.absPosition.Y - 190, 300, Color.Yellow);
                                 }
                                 else
                                 {
-                                    FruitEffects.QueueEffect(3, this.absPosition.X, this.absPosition.Y - 190, 300, Color.Gray);
+                                    FruitEffects.QueueEffect((int)Level.EffectType.Spark, this.absPosition.X, this.absPosition.Y - 190, 300, Color.Gray);
                                 }
                                 hp -= 2;
                                 if (hp <= 0)

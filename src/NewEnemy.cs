@@ -487,7 +487,7 @@ namespace BobbinsQuest
                         if (player.seedInFlight && player.seedPos.X > this.pos.X - this.size.X / 2 && player.seedPos.X < this.pos.X + this.size.X / 2 && player.seedPos.Y > this.pos.Y - this.size.Y && player.seedPos.Y < this.pos.Y)
                         {
                             isHit = true;
-                            FruitEffects.QueueEffect(3, player.seedPos.X + 25, player.seedPos.Y, 300, Color.White);
+                            FruitEffects.QueueEffect((int)Level.EffectType.Spark, player.seedPos.X + 25, player.seedPos.Y, 300, Color.White);
                             player.KillSeed();
                             hp--;
                             Sound.Play(Sounds.Squish);
@@ -526,7 +526,7 @@ namespace BobbinsQuest
                         if (player.seedInFlight && player.seedPos.X > this.pos.X - this.size.X / 2 && player.seedPos.X < this.pos.X + this.size.X / 2 && player.seedPos.Y > this.pos.Y - this.size.Y && player.seedPos.Y < this.pos.Y)
                         {
                             isHit = true;
-                            FruitEffects.QueueEffect(3, player.seedPos.X + 25, player.seedPos.Y, 300, Color.White);
+                            FruitEffects.QueueEffect((int)Level.EffectType.Spark, player.seedPos.X + 25, player.seedPos.Y, 300, Color.White);
                             player.KillSeed();
                             this.hp--;
                             Sound.Play(Sounds.Squish);
@@ -1195,7 +1195,7 @@ namespace BobbinsQuest
                         pos.X -= 2;
                         if(CurrentTime == LastTime)
                         {
-                            FruitEffects.QueueEffect(2, pos.X - 60, pos.Y - 15, 1500);
+                            FruitEffects.QueueEffect((int)Level.EffectType.Dust, pos.X - 60, pos.Y - 15, 1500);
                         }
                         if(pos.X <= 3) //Check if level end collides
                         {
@@ -1206,7 +1206,7 @@ namespace BobbinsQuest
                         if(InGrapeTankHitRadius(player) && player.isAttacking)
                         {
                             Sound.Play(Sounds.Squish);
-                            FruitEffects.QueueEffect(3, hitBoxPos.X, hitBoxPos.Y, 300, Color.Purple);
+                            FruitEffects.QueueEffect((int)Level.EffectType.Spark, hitBoxPos.X, hitBoxPos.Y, 300, Color.Purple);
                             hp--;
                             if (hp <= 0)
                             {
@@ -1240,7 +1240,7 @@ namespace BobbinsQuest
                                 hp -= 2;
                                 CurrentState = 1;
                                 Sound.Play(Sounds.Squish);
-                                FruitEffects.QueueEffect(3, player.seedPos.X + 25, player.seedPos.Y, 300, Color.Purple);
+                                FruitEffects.QueueEffect((int)Level.EffectType.Spark, player.seedPos.X + 25, player.seedPos.Y, 300, Color.Purple);
                                 DeathTime = CurrentTime;
                                 if (hp <= 0)
                                 {

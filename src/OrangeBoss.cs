@@ -151,7 +151,7 @@ namespace BobbinsQuest
                             }
                             if (IsInHitRadius(player) && player.isAttacking)
                             {
-                                FruitEffects.QueueEffect(3, pos.X, pos.Y, 300, Color.Orange);
+                                FruitEffects.QueueEffect((int)Level.EffectType.Spark, pos.X, pos.Y, 300, Color.Orange);
                                 currentState = State.recoil;
                                 hp -= 2;
                             }
@@ -163,7 +163,7 @@ namespace BobbinsQuest
                                 float dist = Vector2.Distance(new Vector2(pos.X, pos.Y), seedPos);
                                 if (Math.Abs(dist) < hitRadius - 16)
                                 {
-                                    FruitEffects.QueueEffect(3, pos.X, pos.Y, 300, Color.Orange);
+                                    FruitEffects.QueueEffect((int)Level.EffectType.Spark, pos.X, pos.Y, 300, Color.Orange);
                                     currentState = State.recoil;
                                     hp--;
                                     player.KillSeed();
@@ -288,7 +288,7 @@ namespace BobbinsQuest
                                     landTime = currentTime;
                                     Sound.Play(Sounds.Boom);
                                     FruitEffects.FrameShake(400);
-                                    FruitEffects.QueueEffect(0, pos.X, pos.Y, 400);
+                                    FruitEffects.QueueEffect((int)Level.EffectType.BossAttack, pos.X, pos.Y, 400);
                                 }
                             }
                             if (isLanded && (currentTime - landTime) > 250)

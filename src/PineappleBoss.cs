@@ -136,10 +136,10 @@ namespace BobbinsQuest
 
                             for (int i = 0; i < 10; i++)
                             {
-                                FruitEffects.QueueEffect(2, pos.X - 150 + (i * 70) + randomNumber.Next(-20, 20), pos.Y + randomNumber.Next(-30,30), 5000);
-                                FruitEffects.QueueEffect(2, pos.X - 150 + (i * 70) + randomNumber.Next(-20, 20), pos.Y + randomNumber.Next(-30, 30), 5000);
-                                FruitEffects.QueueEffect(2, pos.X - 150 + (i * 70) + randomNumber.Next(-20, 20), pos.Y + randomNumber.Next(-30, 30), 5000);
-                                FruitEffects.QueueEffect(2, pos.X - 150 + (i * 70) + randomNumber.Next(-20, 20), pos.Y + randomNumber.Next(-30, 30), 5000);
+                                FruitEffects.QueueEffect((int)Level.EffectType.Dust, pos.X - 150 + (i * 70) + randomNumber.Next(-20, 20), pos.Y + randomNumber.Next(-30,30), 5000);
+                                FruitEffects.QueueEffect((int)Level.EffectType.Dust, pos.X - 150 + (i * 70) + randomNumber.Next(-20, 20), pos.Y + randomNumber.Next(-30, 30), 5000);
+                                FruitEffects.QueueEffect((int)Level.EffectType.Dust, pos.X - 150 + (i * 70) + randomNumber.Next(-20, 20), pos.Y + randomNumber.Next(-30, 30), 5000);
+                                FruitEffects.QueueEffect((int)Level.EffectType.Dust, pos.X - 150 + (i * 70) + randomNumber.Next(-20, 20), pos.Y + randomNumber.Next(-30, 30), 5000);
                             }
 
                             Sound.Play(Sounds.ShortRumble);
@@ -174,10 +174,10 @@ namespace BobbinsQuest
 
                         for (int i = 0; i < 10; i++)
                         {
-                            FruitEffects.QueueEffect(2, pos.X - 150 + (i * 70) + randomNumber.Next(-20, 20), pos.Y + randomNumber.Next(-30, 30), 5000);
-                            FruitEffects.QueueEffect(2, pos.X - 150 + (i * 70) + randomNumber.Next(-20, 20), pos.Y + randomNumber.Next(-30, 30), 5000);
-                            FruitEffects.QueueEffect(2, pos.X - 150 + (i * 70) + randomNumber.Next(-20, 20), pos.Y + randomNumber.Next(-30, 30), 5000);
-                            FruitEffects.QueueEffect(2, pos.X - 150 + (i * 70) + randomNumber.Next(-20, 20), pos.Y + randomNumber.Next(-30, 30), 5000);
+                            FruitEffects.QueueEffect((int)Level.EffectType.Dust, pos.X - 150 + (i * 70) + randomNumber.Next(-20, 20), pos.Y + randomNumber.Next(-30, 30), 5000);
+                            FruitEffects.QueueEffect((int)Level.EffectType.Dust, pos.X - 150 + (i * 70) + randomNumber.Next(-20, 20), pos.Y + randomNumber.Next(-30, 30), 5000);
+                            FruitEffects.QueueEffect((int)Level.EffectType.Dust, pos.X - 150 + (i * 70) + randomNumber.Next(-20, 20), pos.Y + randomNumber.Next(-30, 30), 5000);
+                            FruitEffects.QueueEffect((int)Level.EffectType.Dust, pos.X - 150 + (i * 70) + randomNumber.Next(-20, 20), pos.Y + randomNumber.Next(-30, 30), 5000);
                         }
 
                         Sound.Play(Sounds.ShortRumble);
@@ -215,10 +215,10 @@ namespace BobbinsQuest
 
                             for (int i = 0; i < 10; i++)
                             {
-                                FruitEffects.QueueEffect(2, pos.X - 150 + (i * 70) + randomNumber.Next(-20, 20), pos.Y + randomNumber.Next(-30, 30), 5000);
-                                FruitEffects.QueueEffect(2, pos.X - 150 + (i * 70) + randomNumber.Next(-20, 20), pos.Y + randomNumber.Next(-30, 30), 5000);
-                                FruitEffects.QueueEffect(2, pos.X - 150 + (i * 70) + randomNumber.Next(-20, 20), pos.Y + randomNumber.Next(-30, 30), 5000);
-                                FruitEffects.QueueEffect(2, pos.X - 150 + (i * 70) + randomNumber.Next(-20, 20), pos.Y + randomNumber.Next(-30, 30), 5000);
+                                FruitEffects.QueueEffect((int)Level.EffectType.Dust, pos.X - 150 + (i * 70) + randomNumber.Next(-20, 20), pos.Y + randomNumber.Next(-30, 30), 5000);
+                                FruitEffects.QueueEffect((int)Level.EffectType.Dust, pos.X - 150 + (i * 70) + randomNumber.Next(-20, 20), pos.Y + randomNumber.Next(-30, 30), 5000);
+                                FruitEffects.QueueEffect((int)Level.EffectType.Dust, pos.X - 150 + (i * 70) + randomNumber.Next(-20, 20), pos.Y + randomNumber.Next(-30, 30), 5000);
+                                FruitEffects.QueueEffect((int)Level.EffectType.Dust, pos.X - 150 + (i * 70) + randomNumber.Next(-20, 20), pos.Y + randomNumber.Next(-30, 30), 5000);
                             }
 
                             Sound.Play(Sounds.ShortRumble);
@@ -254,10 +254,10 @@ namespace BobbinsQuest
 
                         for (int i = 0; i < 10; i++)
                         {
-                            FruitEffects.QueueEffect(2, pos.X - 150 + (i * 70) + randomNumber.Next(-20, 20), pos.Y + randomNumber.Next(-30, 30), 5000);
-                            FruitEffects.QueueEffect(2, pos.X - 150 + (i * 70) + randomNumber.Next(-20, 20), pos.Y + randomNumber.Next(-30, 30), 5000);
-                            FruitEffects.QueueEffect(2, pos.X - 150 + (i * 70) + randomNumber.Next(-20, 20), pos.Y + randomNumber.Next(-30, 30), 5000);
-                            FruitEffects.QueueEffect(2, pos.X - 150 + (i * 70) + randomNumber.Next(-20, 20), pos.Y + randomNumber.Next(-30, 30), 5000);
+                            FruitEffects.QueueEffect((int)Level.EffectType.Dust, pos.X - 150 + (i * 70) + randomNumber.Next(-20, 20), pos.Y + randomNumber.Next(-30, 30), 5000);
+                            FruitEffects.QueueEffect((int)Level.EffectType.Dust, pos.X - 150 + (i * 70) + randomNumber.Next(-20, 20), pos.Y + randomNumber.Next(-30, 30), 5000);
+                            FruitEffects.QueueEffect((int)Level.EffectType.Dust, pos.X - 150 + (i * 70) + randomNumber.Next(-20, 20), pos.Y + randomNumber.Next(-30, 30), 5000);
+                            FruitEffects.QueueEffect((int)Level.EffectType.Dust, pos.X - 150 + (i * 70) + randomNumber.Next(-20, 20), pos.Y + randomNumber.Next(-30, 30), 5000);
                         }
 
                         Sound.Play(Sounds.ShortRumble);
@@ -333,10 +333,10 @@ namespace BobbinsQuest
 
                         for (int i = 0; i < 10; i++)
                         {
-                            FruitEffects.QueueEffect(2, pos.X - 150 + (i * 70) + randomNumber.Next(-20, 20), pos.Y + randomNumber.Next(-30, 30), 5000);
-                            FruitEffects.QueueEffect(2, pos.X - 150 + (i * 70) + randomNumber.Next(-20, 20), pos.Y + randomNumber.Next(-30, 30), 5000);
-                            FruitEffects.QueueEffect(2, pos.X - 150 + (i * 70) + randomNumber.Next(-20, 20), pos.Y + randomNumber.Next(-30, 30), 5000);
-                            FruitEffects.QueueEffect(2, pos.X - 150 + (i * 70) + randomNumber.Next(-20, 20), pos.Y + randomNumber.Next(-30, 30), 5000);
+                            FruitEffects.QueueEffect((int)Level.EffectType.Dust, pos.X - 150 + (i * 70) + randomNumber.Next(-20, 20), pos.Y + randomNumber.Next(-30, 30), 5000);
+                            FruitEffects.QueueEffect((int)Level.EffectType.Dust, pos.X - 150 + (i * 70) + randomNumber.Next(-20, 20), pos.Y + randomNumber.Next(-30, 30), 5000);
+                            FruitEffects.QueueEffect((int)Level.EffectType.Dust, pos.X - 150 + (i * 70) + randomNumber.Next(-20, 20), pos.Y + randomNumber.Next(-30, 30), 5000);
+                            FruitEffects.QueueEffect((int)Level.EffectType.Dust, pos.X - 150 + (i * 70) + randomNumber.Next(-20, 20), pos.Y + randomNumber.Next(-30, 30), 5000);
                         }
                     }
 
@@ -350,10 +350,10 @@ namespace BobbinsQuest
                             Sound.Play(Sounds.ShortRumble);
                             for (int i = 0; i < 10; i++)
                             {
-                                FruitEffects.QueueEffect(2, pos.X - 150 + (i * 70) + randomNumber.Next(-20, 20), pos.Y + randomNumber.Next(-30, 30), 5000);
-                                FruitEffects.QueueEffect(2, pos.X - 150 + (i * 70) + randomNumber.Next(-20, 20), pos.Y + randomNumber.Next(-30, 30), 5000);
-                                FruitEffects.QueueEffect(2, pos.X - 150 + (i * 70) + randomNumber.Next(-20, 20), pos.Y + randomNumber.Next(-30, 30), 5000);
-                                FruitEffects.QueueEffect(2, pos.X - 150 + (i * 70) + randomNumber.Next(-20, 20), pos.Y + randomNumber.Next(-30, 30), 5000);
+                                FruitEffects.QueueEffect((int)Level.EffectType.Dust, pos.X - 150 + (i * 70) + randomNumber.Next(-20, 20), pos.Y + randomNumber.Next(-30, 30), 5000);
+                                FruitEffects.QueueEffect((int)Level.EffectType.Dust, pos.X - 150 + (i * 70) + randomNumber.Next(-20, 20), pos.Y + randomNumber.Next(-30, 30), 5000);
+                                FruitEffects.QueueEffect((int)Level.EffectType.Dust, pos.X - 150 + (i * 70) + randomNumber.Next(-20, 20), pos.Y + randomNumber.Next(-30, 30), 5000);
+                                FruitEffects.QueueEffect((int)Level.EffectType.Dust, pos.X - 150 + (i * 70) + randomNumber.Next(-20, 20), pos.Y + randomNumber.Next(-30, 30), 5000);
                             }
 
 
@@ -373,10 +373,10 @@ namespace BobbinsQuest
                             Sound.Play(Sounds.WoahFall);
                             for (int i = 0; i < 10; i++)
                             {
-                                FruitEffects.QueueEffect(2, pos.X - 150 + (i * 70) + randomNumber.Next(-20, 20), pos.Y + randomNumber.Next(-30, 30), 5000);
-                                FruitEffects.QueueEffect(2, pos.X - 150 + (i * 70) + randomNumber.Next(-20, 20), pos.Y + randomNumber.Next(-30, 30), 5000);
-                                FruitEffects.QueueEffect(2, pos.X - 150 + (i * 70) + randomNumber.Next(-20, 20), pos.Y + randomNumber.Next(-30, 30), 5000);
-                                FruitEffects.QueueEffect(2, pos.X - 150 + (i * 70) + randomNumber.Next(-20, 20), pos.Y + randomNumber.Next(-30, 30), 5000);
+                                FruitEffects.QueueEffect((int)Level.EffectType.Dust, pos.X - 150 + (i * 70) + randomNumber.Next(-20, 20), pos.Y + randomNumber.Next(-30, 30), 5000);
+                                FruitEffects.QueueEffect((int)Level.EffectType.Dust, pos.X - 150 + (i * 70) + randomNumber.Next(-20, 20), pos.Y + randomNumber.Next(-30, 30), 5000);
+                                FruitEffects.QueueEffect((int)Level.EffectType.Dust, pos.X - 150 + (i * 70) + randomNumber.Next(-20, 20), pos.Y + randomNumber.Next(-30, 30), 5000);
+                                FruitEffects.QueueEffect((int)Level.EffectType.Dust, pos.X - 150 + (i * 70) + randomNumber.Next(-20, 20), pos.Y + randomNumber.Next(-30, 30), 5000);
                             }
                             
 
@@ -396,10 +396,10 @@ namespace BobbinsQuest
 
                             for (int i = 0; i < 10; i++)
                             {
-                                FruitEffects.QueueEffect(2, pos.X - 150 + (i * 70) + randomNumber.Next(-20, 20), pos.Y + randomNumber.Next(-30, 30), 4000);
-                                FruitEffects.QueueEffect(2, pos.X - 150 + (i * 70) + randomNumber.Next(-20, 20), pos.Y + randomNumber.Next(-30, 30), 4000);
-                                FruitEffects.QueueEffect(2, pos.X - 150 + (i * 70) + randomNumber.Next(-20, 20), pos.Y + randomNumber.Next(-30, 30), 4000);
-                                FruitEffects.QueueEffect(2, pos.X - 150 + (i * 70) + randomNumber.Next(-20, 20), pos.Y + randomNumber.Next(-30, 30), 4000);
+                                FruitEffects.QueueEffect((int)Level.EffectType.Dust, pos.X - 150 + (i * 70) + randomNumber.Next(-20, 20), pos.Y + randomNumber.Next(-30, 30), 4000);
+                                FruitEffects.QueueEffect((int)Level.EffectType.Dust, pos.X - 150 + (i * 70) + randomNumber.Next(-20, 20), pos.Y + randomNumber.Next(-30, 30), 4000);
+                                FruitEffects.QueueEffect((int)Level.EffectType.Dust, pos.X - 150 + (i * 70) + randomNumber.Next(-20, 20), pos.Y + randomNumber.Next(-30, 30), 4000);
+                                FruitEffects.QueueEffect((int)Level.EffectType.Dust, pos.X - 150 + (i * 70) + randomNumber.Next(-20, 20), pos.Y + randomNumber.Next(-30, 30), 4000);
                             }
 
 

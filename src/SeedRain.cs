@@ -67,7 +67,7 @@ namespace BobbinsQuest
                         if(Math.Abs(player.absPosition.X - seedList[i].pos.X) < 450)
                         {
                             Sound.Play(Sounds.Boom);
-                            FruitEffects.QueueEffect(0, seedList[i].pos.X, seedList[i].pos.Y -32 , 250);
+                            FruitEffects.QueueEffect((int)Level.EffectType.BossAttack, seedList[i].pos.X, seedList[i].pos.Y -32 , 250);
                         }
 
 
@@ -79,7 +79,7 @@ namespace BobbinsQuest
                         seedList[i].isExploding = true;
                         seedList[i].explodeTime = CurrentTime;
                         Sound.Play(Sounds.Boom);
-                        FruitEffects.QueueEffect(0, seedList[i].pos.X, seedList[i].pos.Y - 32, 200);
+                        FruitEffects.QueueEffect((int)Level.EffectType.BossAttack, seedList[i].pos.X, seedList[i].pos.Y - 32, 200);
                     }
                     else
                     {
@@ -87,7 +87,7 @@ namespace BobbinsQuest
                         seedList[i].pos.Y += 6;
                         if (CurrentTime == LastTime)
                         {
-                            FruitEffects.QueueEffect(2, seedList[i].pos.X + 12, seedList[i].pos.Y - 32, 250);
+                            FruitEffects.QueueEffect((int)Level.EffectType.Dust, seedList[i].pos.X + 12, seedList[i].pos.Y - 32, 250);
                         }
                     }
                 }
@@ -102,7 +102,7 @@ namespace BobbinsQuest
                         for (int k = 0; k < seedList[i].yDusties; k++)
                         {
                            
-                            FruitEffects.QueueEffect(2, seedList[i].pos.X - seedList[i].xOffset + (k * sideOffset), seedList[i].pos.Y - (seedList[i].yDusties * 15), 400);
+                            FruitEffects.QueueEffect((int)Level.EffectType.Dust, seedList[i].pos.X - seedList[i].xOffset + (k * sideOffset), seedList[i].pos.Y - (seedList[i].yDusties * 15), 400);
                             sideOffset +=5;
                         }
                         seedList[i].yDusties++;

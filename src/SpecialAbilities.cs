@@ -108,8 +108,8 @@ namespace BobbinsQuest
                 {
                     for(int i = -1; i < 5; i++)
                     {
-                        FruitEffects.QueueEffect(2, pos.X + growDusties + randomNumber.Next(-10, 10), pos.Y + (i*10), 1 * 60000);
-                        FruitEffects.QueueEffect(2, pos.X - growDusties + randomNumber.Next(-10, 10), pos.Y + (i*10), 1 * 60000);
+                        FruitEffects.QueueEffect((int)Level.EffectType.Dust, pos.X + growDusties + randomNumber.Next(-10, 10), pos.Y + (i*10), 1 * 60000);
+                        FruitEffects.QueueEffect((int)Level.EffectType.Dust, pos.X - growDusties + randomNumber.Next(-10, 10), pos.Y + (i*10), 1 * 60000);
                     }
                     growDusties += 20;
                 }
@@ -119,14 +119,14 @@ namespace BobbinsQuest
             {
                 seeds[i].pos.X += (int)(10 * Math.Cos(rot));
                 seeds[i].pos.Y += (int)(10 * Math.Sin(rot));
-                FruitEffects.QueueEffect(2, seeds[i].pos.X - 20, seeds[i].pos.Y - 50, 1000);
+                FruitEffects.QueueEffect((int)Level.EffectType.Dust, seeds[i].pos.X - 20, seeds[i].pos.Y - 50, 1000);
                 if (Math.Abs(Level.FindGround(seeds[i].pos.X, seeds[i].pos.Y) - seeds[i].pos.Y) < 8)
                 {
                     for (int a = -1; a < 2; a++)
                     {
                         for (int b = -1; b < 2; b++)
                         {
-                            FruitEffects.QueueEffect(2, seeds[i].pos.X + (a*20), seeds[i].pos.Y + (b*20), 1000 * 2);
+                            FruitEffects.QueueEffect((int)Level.EffectType.Dust, seeds[i].pos.X + (a*20), seeds[i].pos.Y + (b*20), 1000 * 2);
                         }
                     }
                     seeds.RemoveAt(i);
