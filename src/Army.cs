@@ -181,7 +181,7 @@ namespace BobbinsQuest
 
                     int terrainHeight = Level.FindGround(absPos.X, absPos.Y);
 
-                    if(terrainHeight >= 600)
+                    if(terrainHeight >= Level.SegmentHeight)
                     {
                         isJumping = true;
                     }
@@ -195,7 +195,7 @@ namespace BobbinsQuest
                         absPos.Y -= 7;
                         anim = 4;
 
-                        if(terrainHeight < 600)
+                        if(terrainHeight < Level.SegmentHeight)
                         {
                             isFalling = true;
                             isJumping = false;

@@ -878,21 +878,21 @@ namespace BobbinsQuest
                     switch (Level.levelNumber)
                     {
                         case 1:
-                            if (player.absPosition.X >= Level.TotalLevelWidth - 400 && !LockScreenScroll)
+                            if (player.absPosition.X >= Level.TotalLevelWidth - Level.SegmentWidth / 2 && !LockScreenScroll)
                             {
                                 LockScreenScroll = true;
                             }
 
                             if (LockScreenScroll)
                             {
-                                if (player.absPosition.X < Level.TotalLevelWidth - 800)
+                                if (player.absPosition.X < Level.TotalLevelWidth - Level.SegmentWidth)
                                 {
-                                    player.absPosition.X = Level.TotalLevelWidth - 800;
+                                    player.absPosition.X = Level.TotalLevelWidth - Level.SegmentWidth;
                                 }
 
-                                bgLocation = Level.TotalLevelWidth - 800;
+                                bgLocation = Level.TotalLevelWidth - Level.SegmentWidth;
                                 player.SetBgLoc(bgLocation);
-                                player.relPosition.X = 800 - (Level.TotalLevelWidth - player.absPosition.X);
+                                player.relPosition.X = Level.SegmentWidth - (Level.TotalLevelWidth - player.absPosition.X);
                             }
                             break;
                         case 3:
@@ -977,7 +977,7 @@ namespace BobbinsQuest
                             {
                                 if(totalGameTimeMS - TankGenTime > 5000)
                                 {
-                                    Level.enemyList.Add(new NewEnemy(Level.TotalLevelWidth - 800, 400, 13));
+                                    Level.enemyList.Add(new NewEnemy(Level.TotalLevelWidth - Level.SegmentWidth, 400, 13));
 
                                     Level.enemyList[Level.enemyList.Count - 1].Initialize(grapeTankTexture);
                                     TankGenTime = totalGameTimeMS;
@@ -1239,7 +1239,7 @@ namespace BobbinsQuest
             }
             else if (inMiniGame)
             {
-                mainSpriteBatch.Draw(skyTexture, new Rectangle(0, 0, Window.ClientBounds.Width, Window.ClientBounds.Height), new Rectangle(0, 0, 800, 600), Color.White);
+                mainSpriteBatch.Draw(skyTexture, new Rectangle(0, 0, Window.ClientBounds.Width, Window.ClientBounds.Height), new Rectangle(0, 0, Level.SegmentWidth, Level.SegmentHeight), Color.White);
                 if (transitioned)
                 {
                     FruitEffects.Draw(mainSpriteBatch, player);

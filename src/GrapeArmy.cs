@@ -26,10 +26,10 @@ namespace BobbinsQuest
 			grapePos.X = x;
 			grapePos.Y = y;
 			grapeHeading = 0;
-			grapeHeading = (float)1.5707964;
+			grapeHeading = MathHelper.PiOver2;
 			grapeFeeler = new Point(0, 0);
 			grapeSpeed = 3;
-			grapeViewDelta = 0.3926991f;
+			grapeViewDelta = MathHelper.Pi / 8;
 			PlayerInLoS = false;
 			PlayerSpotted = false;
 			grapeRot = 0.0f;

@@ -711,9 +711,9 @@ namespace BobbinsQuest
                 int Y = (int)point.Y;
                 //Record the point
                 plot[i] = point;
-                if (X >= 2048)
+                if (X >= MapSize.X)
                     return false;
-                if (Y >= 800)
+                if (Y >= MapSize.Y)
                     return false;
 
                 if (map[X, Y] == 1)

@@ -824,11 +824,11 @@ namespace BobbinsQuest
                         pos.Y = player.absPosition.Y - latchOffset.Y;
                         if(flip == SpriteEffects.None)
                         {
-                            rot = -.7853982f;
+                            rot = -MathHelper.PiOver4;
                         }
                         else
                         {
-                            rot = .7853982f;
+                            rot = MathHelper.PiOver4;
                         }
                         if (CurrentTime - initTime > 1000)
                         {

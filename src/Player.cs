@@ -791,16 +791,16 @@ namespace BobbinsQuest
                 {
                     absPosition.X -= 5;
 
-                    if(absPosition.X > 400 && absPosition.X < (Level.TotalLevelWidth - 400))
+                    if(absPosition.X > Level.SegmentWidth / 2 && absPosition.X < (Level.TotalLevelWidth - Level.SegmentWidth / 2))
                     {
                         // homeys are out of the viewable screen
                         CorrectBGLoc();
                     }
-                    else if(absPosition.X <= 400)
+                    else if(absPosition.X <= Level.SegmentWidth / 2)
                     {
                         relPosition.X -= 5;
                     }
-                    else if(absPosition.X >= (Level.TotalLevelWidth - 400))
+                    else if(absPosition.X >= (Level.TotalLevelWidth - Level.SegmentWidth / 2))
                     {
                         relPosition.X -= 5;
                     }
@@ -1282,7 +1282,7 @@ namespace BobbinsQuest
 
         public void CorrectBGLoc()
         {
-            backgroundLocation = absPosition.X - 400;
+            backgroundLocation = absPosition.X - Level.SegmentWidth / 2;
         }
 
         public void SetBgLoc(int bg)

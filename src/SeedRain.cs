@@ -125,7 +125,7 @@ namespace BobbinsQuest
 
                 for (int i = 1; i < Level.foreground.Length; i++)
                 {
-                    seedList.Add(new MelonSeed((i * 800) + randomNumber.Next(0,800), - 16 ) );
+                    seedList.Add(new MelonSeed((i * Level.SegmentWidth) + randomNumber.Next(0, Level.SegmentWidth), - 16 ) );
                 }
                 seedTime = CurrentTime;
             }
