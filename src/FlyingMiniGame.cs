@@ -21,8 +21,8 @@ namespace BobbinsQuest
 
 		//different textures for game
 		Texture2D AppleCopterTex;                   // player
-		Texture2D BananaCanonTex;					// foe 
-		Texture2D PineappleCanonTex;				// foe
+		Texture2D BananaCannonTex;					// foe 
+		Texture2D PineappleCannonTex;				// foe
 		Texture2D OrangeCopterTex;					// foe
 
 		Texture2D ScrollCloudsTex;					// background
@@ -152,8 +152,8 @@ namespace BobbinsQuest
 		{
 			WindTex = wind;
 			AppleCopterTex = apple;
-			BananaCanonTex = banana;
-			PineappleCanonTex = pineapple;
+			BananaCannonTex = banana;
+			PineappleCannonTex = pineapple;
 			OrangeCopterTex = orange;
 			ScrollCloudsTex = scrollClouds;
 			EnergyBarTex = eBar;
@@ -515,14 +515,14 @@ namespace BobbinsQuest
 					if (enemyList[i].type == 1)
 					{
                         // banana canon second attack
-						spriteBatch.Draw(BananaCanonTex, new Rectangle(enemyList[i].pos.X, enemyList[i].pos.Y, size, size),
+						spriteBatch.Draw(BananaCannonTex, new Rectangle(enemyList[i].pos.X, enemyList[i].pos.Y, size, size),
 						new Rectangle(((anim % 8) * size), size, size, size), Color.White, enemyList[i].rot, new Vector2(size / 2, size / 2), 
 						SpriteEffects.FlipHorizontally, 0.3f);
 					}
 					if (enemyList[i].type == 2)
 					{
                         // pineapple canon winding up
-						spriteBatch.Draw(PineappleCanonTex, new Rectangle(enemyList[i].pos.X, enemyList[i].pos.Y, 350, 84),
+						spriteBatch.Draw(PineappleCannonTex, new Rectangle(enemyList[i].pos.X, enemyList[i].pos.Y, 350, 84),
 							new Rectangle(0, ((anim % 8) * 84), 350, 84), Color.White, (float)(Math.PI + 0.7), new Vector2(308, size/2),
 							SpriteEffects.FlipHorizontally, 0.3f);
 					}
@@ -539,14 +539,14 @@ namespace BobbinsQuest
 					if (enemyList[i].type == 1)
 					{
                         // banana canon launching
-						spriteBatch.Draw(BananaCanonTex, new Rectangle(enemyList[i].pos.X, enemyList[i].pos.Y, size, size),
+						spriteBatch.Draw(BananaCannonTex, new Rectangle(enemyList[i].pos.X, enemyList[i].pos.Y, size, size),
 						new Rectangle(0, 0, size, size), Color.White, enemyList[i].rot, new Vector2(size / 2, size / 2), 
 						SpriteEffects.FlipHorizontally, 0.3f);
 					}
 					if (enemyList[i].type == 2)
 					{
                         // pineapple canon live rolling
-						spriteBatch.Draw(PineappleCanonTex, new Rectangle(enemyList[i].pos.X, enemyList[i].pos.Y, 350, 84),
+						spriteBatch.Draw(PineappleCannonTex, new Rectangle(enemyList[i].pos.X, enemyList[i].pos.Y, 350, 84),
 							new Rectangle(0, ((anim % 8) * 84), 350, 84), Color.White, (float)(Math.PI + 0.7), new Vector2(308, size/2),
 							 SpriteEffects.FlipHorizontally, 0.3f);
 					}

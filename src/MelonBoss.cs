@@ -237,7 +237,7 @@ namespace BobbinsQuest
                 Point sPos;
                 for (int i = 0; i < seedList.Count; i++)
                 {
-                    bool seedDestory = false;
+                    bool seedDestroy = false;
 
                     seedList[i].pos.X = seedList[i].pos.X + 6 * (float)(Math.Cos(seedList[i].heading));
                     seedList[i].pos.Y = seedList[i].pos.Y + 6 * (float)(Math.Sin(seedList[i].heading));
@@ -250,12 +250,12 @@ namespace BobbinsQuest
                         //Damage player
                         player.CurrentHp -= 5 + 2 * (int)Game1.gameDifficulty;
                         player.DamagePlayer();
-                        seedDestory = true;
+                        seedDestroy = true;
                     }
 
-                    if (pos.X - (int)seedList[i].pos.X > 1600 || seedList[i].pos.Y < 0 || seedList[i].pos.Y > 600) seedDestory = true; //Out of Screen
+                    if (pos.X - (int)seedList[i].pos.X > 1600 || seedList[i].pos.Y < 0 || seedList[i].pos.Y > 600) seedDestroy = true; //Out of Screen
 
-                    if (seedDestory)
+                    if (seedDestroy)
                     {
                         seedList.RemoveAt(i);
                         i--;
