@@ -206,7 +206,7 @@ namespace BobbinsQuest
                             {
                                 isDying = true;
                                 player.KillSeed();
-                                FruitEffects.QueueEffect (3, this.absPosition.X, this.absPosition.Y, 240, Color.Orange);
+                                FruitEffects.QueueEffect((int)Level.EffectType.Spark, this.absPosition.X, this.absPosition.Y, 240, Color.Orange);
                             }
                         }
                         else

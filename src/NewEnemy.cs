@@ -229,7 +229,7 @@ namespace BobbinsQuest
                     Vector2 normTarg2 = new Vector2(altTarget.X, altTarget.Y);
                     Vector2 normVec2 = Vector2.Normalize(normTarg2 - normPos2);
                     Vector2 posXaxis2 = new Vector2(1, 0);
-                    rot = 1* (float)Math.Acos(Vector2.Dot(normVec2, posXaxis2));
+                    rot = (float)Math.Acos(Vector2.Dot(normVec2, posXaxis2));
                     rot = (2 * (float)Math.PI) - rot;
                     childSpawnPoint.X = (pos.X + (int)(100 * (float)Math.Cos(rot)));
                     childSpawnPoint.Y = (pos.Y + (int)(100 * (float)Math.Sin(rot)));
