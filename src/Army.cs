@@ -373,13 +373,13 @@ namespace BobbinsQuest
             frameCount++;
             randomNumber = rand.Next(0, 10);
 
-            if (frameCount > 50)
+            if (frameCount > 50 && currentState != State.fear)
             {
                 randomDirection = rand.Next(-1, 2);
                 frameCount = 0;
             }
 
-            if (distX > 400) { speed = 4; }
+            if (Math.Abs(distX) > 400) { speed = 4; }
 
             if (currentState != State.formed)
             {

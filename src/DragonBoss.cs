@@ -279,6 +279,8 @@ namespace BobbinsQuest
             isVisible = false;
             lastTime = 0;
             layer = 0.9f;
+            perchPoint = new Point(pos.X - 200, 200);
+            flying = false;
 
         }
 

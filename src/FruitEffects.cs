@@ -186,6 +186,7 @@ namespace BobbinsQuest
                if (currentTime - gameEffectList[i].startTime > gameEffectList[i].duration)
                {
                    gameEffectList.RemoveAt(i);
+                   i--;
                }
            }
 

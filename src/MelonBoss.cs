@@ -95,6 +95,7 @@ namespace BobbinsQuest
             if (currentTime - lastTime > 47)
             {
                 anim++;
+                seedAnim++;
                 lastTime = currentTime;
             }
             //Changes visible/fightStarted
@@ -321,6 +322,8 @@ namespace BobbinsQuest
             lockTime = 0;
             hitCooldown = 0;
             seedTimer = 0;
+            noHitPlayer = false;
+            seedList.Clear();
         }
 
         public bool InHitBox(Player player)

@@ -988,7 +988,6 @@ namespace BobbinsQuest
                                 {
                                     CurrentState = 1;   
                                     DeathTime = CurrentTime;
-                                    hp--;
                                 }
                             }
 
@@ -1146,7 +1145,6 @@ namespace BobbinsQuest
                                 {
                                     CurrentState = 1;
                                     DeathTime = CurrentTime;
-                                    hp--;
                                 }
                             }
 
@@ -1239,6 +1237,7 @@ namespace BobbinsQuest
                             {
                                 hp -= 2;
                                 CurrentState = 1;
+                                player.KillSeed();
                                 Sound.Play(Sounds.Squish);
                                 FruitEffects.QueueEffect((int)Level.EffectType.Spark, player.seedPos.X + 25, player.seedPos.Y, 300, Color.Purple);
                                 DeathTime = CurrentTime;

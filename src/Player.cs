@@ -460,7 +460,7 @@ namespace BobbinsQuest
         public void Draw(SpriteBatch spriteBatch, SpriteFont font)
         {
             spriteBatch.Draw(playerTexture, new Rectangle(relPosition.X, relPosition.Y, spriteSize, spriteSize),
-                                 new Rectangle(anim % 7 * 128, (int)playerState * 128, 128, 128), Color.White, tiltAngle, origin, this.effect, 0.9f);
+                                 new Rectangle(anim % 8 * 128, (int)playerState * 128, 128, 128), Color.White, tiltAngle, origin, this.effect, 0.9f);
 
             if (seedInFlight)
             {

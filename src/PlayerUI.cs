@@ -105,7 +105,7 @@ namespace BobbinsQuest
             // hp bar bg
             spriteBatch.Draw(BarTexture, new Rectangle(UIloc.X - 140, UIloc.Y, 10, 140), new Rectangle(0, 0, 10, 140), Color.Red);
             // hp bar
-            spriteBatch.Draw(BarTexture, new Rectangle(UIloc.X - 140, UIloc.Y + (BarTexture.Height - barLength), 10, barLength - 10), new Rectangle(0, 0, 10, 140), Color.GreenYellow);
+            spriteBatch.Draw(BarTexture, new Rectangle(UIloc.X - 140, UIloc.Y + (BarTexture.Height - barLength), 10, System.Math.Max(barLength - 10, 0)), new Rectangle(0, 0, 10, 140), Color.GreenYellow);
 
             // xp bar bg
             spriteBatch.Draw(BarTexture, new Rectangle(UIloc.X - 60, UIloc.Y, 10, 140), new Rectangle(0, 0, 10, 140), Color.White);

@@ -73,6 +73,7 @@ namespace BobbinsQuest
             if (CurrentTime - LastTime > 47)
             {
                 anim++;
+                LastTime = CurrentTime;
             }
 
             if(!HasShot)
