@@ -230,7 +230,7 @@ namespace BobbinsQuest
 					float dist = Vector2.Distance(O1, O2);
                     
 
-					if (dist < 64 && isHit == false)
+					if (dist < 64 && isHit == false && enemyList[i].isDying == false)
 					{
 						isHit = true;
 
@@ -275,7 +275,7 @@ namespace BobbinsQuest
 
 
 				// you got to the Distance mark
-				if (Progress >= TotalDistance)
+				if (Progress >= TotalDistance && isDead == false)
 				{
 					ShowScore = true;
 					playerWins = true;
@@ -386,7 +386,7 @@ namespace BobbinsQuest
 						if (enemyList[i].type == 0)
 						{
 
-							if(dist < 55.0f)							// change when using fancy sprites
+							if(dist < 55.0f && enemyList[i].isDying == false)							// change when using fancy sprites
 							{
 								SeedInFlight = false;
 								enemyList[i].isDying = true;			// make the sprite movie store death time for sprite 
@@ -401,7 +401,7 @@ namespace BobbinsQuest
 						}
 						else if (enemyList[i].type == 1)
 						{
-							if (dist < 60.0f)
+							if (dist < 60.0f && enemyList[i].isDying == false)
 							{
 								SeedInFlight = false;
 								enemyList[i].isDying = true;
@@ -662,7 +662,7 @@ namespace BobbinsQuest
 					}
 				}
 				// leveling out
-				if (CurrentState.IsKeyUp(Keys.Left) && CurrentState.IsKeyUp(Keys.Right) && curGPstate.IsButtonUp(Buttons.DPadRight) && curGPstate.IsButtonUp(Buttons.DPadLeft))
+				if (CurrentState.IsKeyUp(Keys.Left) && CurrentState.IsKeyUp(Keys.Right) && curGPstate.IsButtonUp(Buttons.DPadRight) && curGPstate.IsButtonUp(Buttons.DPadLeft) && IsThumbLeftPressed() == false && IsThumbRightPressed() == false)
 					rot = 0.0f;
 
 				// spit a seed out if no seed is in flight...
@@ -673,6 +673,8 @@ namespace BobbinsQuest
 						SeedInFlight = true;
 						SeedPos.X = pos.X;
 						SeedPos.Y = (pos.Y + 32);
+						SeedVel.X = 10;
+						SeedVel.Y = 0;
 						SpitTime = CurrentTime;
 
 						SpitAnim = 0;

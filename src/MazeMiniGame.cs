@@ -201,8 +201,8 @@ namespace BobbinsQuest
                     grapeList[i].PlayerSpotted = InViewCone(grapeList[i]);
 
                     //Determine if grape is in range to destroy player
-                    if (!grapeList[i].PlayerSpotted)
-                        grapeList[i].PlayerSpotted = InEnemyRadius(grapeList[i]);
+                    if (InEnemyRadius(grapeList[i]))
+                        grapeList[i].PlayerSpotted = true;
 
                     //if targeted and in visible line of sight 
                     if (grapeList[i].PlayerSpotted && grapeList[i].PlayerInLoS)
@@ -837,7 +837,7 @@ namespace BobbinsQuest
                 correctrotation = 2 * (float)Math.PI + correctrotation;
             }
 
-            if (angle > correctrotation - grape.grapeViewDelta && angle < correctrotation + grape.grapeViewDelta)
+            if (Math.Abs(MathHelper.WrapAngle(angle - correctrotation)) < grape.grapeViewDelta)
             {
                 return true;
             }

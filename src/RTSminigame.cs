@@ -307,6 +307,7 @@ namespace BobbinsQuest
                     if (armies[i].isDead)
                     {
                         armies.RemoveAt(i);
+                        i--;
                     }
                 }
                 for (int i = 0; i < enemies.Count; i++)
@@ -318,6 +319,7 @@ namespace BobbinsQuest
                     if (enemies[i].isDead)
                     {
                         enemies.RemoveAt(i);
+                        i--;
                     }
                 }
 
@@ -431,7 +433,6 @@ namespace BobbinsQuest
                         }
                     }
                 }
-                animEnemy = 0;
 
 
                 if (inRange == false)
@@ -461,7 +462,7 @@ namespace BobbinsQuest
                         int enemyRoll = randomGenerator.Next(0, 100);
                         if (armyRoll > enemyRoll)
                         {
-                            int enIndex = randomGenerator.Next(0, enemies.Count - 1);
+                            int enIndex = randomGenerator.Next(0, enemies.Count);
                             enemies[enIndex].hp--;
                             if (enemies[enIndex].hp <= 0)
                             {
@@ -475,7 +476,7 @@ namespace BobbinsQuest
                         }
                         else
                         {
-                            int armyIndex = randomGenerator.Next(0, armies.Count - 1);
+                            int armyIndex = randomGenerator.Next(0, armies.Count);
                             armies[armyIndex].hp--;
                             if (armies[armyIndex].hp <= 0)
                             {
