@@ -389,7 +389,7 @@ namespace BobbinsQuest
                         inComic = false;
                         gameStarted = true;
                         Reset();
-                        Level.startTime = gameTime.TotalGameTime.Seconds + gameTime.TotalGameTime.Minutes * 60;
+                        Level.startTime = (int)gameTime.TotalGameTime.TotalSeconds;
                     }
                     else if (Level.levelNumber == 5 && Comic.ComicNumber == 6)
                     {
@@ -416,7 +416,7 @@ namespace BobbinsQuest
                         inComic = false;
                         gameStarted = true;
                         Reset();
-                        Level.startTime = gameTime.TotalGameTime.Seconds + gameTime.TotalGameTime.Minutes * 60;
+                        Level.startTime = (int)gameTime.TotalGameTime.TotalSeconds;
                     }
                 }
             }
@@ -578,6 +578,7 @@ namespace BobbinsQuest
                 {
                     if(totalGameTimeMS - transAnimTime > 47)
                     {
+                        transAnimTime = totalGameTimeMS;
                         transPercent += 0.01f;
                         
                         if (transPercent >= 0.95f)
@@ -641,9 +642,9 @@ namespace BobbinsQuest
                     for (int i = 0; i < Level.armyList.Count; i++)
                     {
                         Point a = Level.armyList[i].GetPosition();
-                        for (int j = 0; j < Level.armyList.Count - i; j++)
+                        for (int j = 0; j < Level.armyList.Count; j++)
                         {
-                            if (Level.armyList[j].CheckProximity(a))
+                            if (j != i && Level.armyList[j].CheckProximity(a))
                             {
                                 Level.armyList[j].MaintainSeparation(i);
                             }
@@ -823,7 +824,7 @@ namespace BobbinsQuest
 
                     if (!Level.levelFinished)
                     {
-                        Level.totalRealTime = gameTime.TotalGameTime.Seconds + gameTime.TotalGameTime.Minutes * 60;
+                        Level.totalRealTime = (int)gameTime.TotalGameTime.TotalSeconds;
                     }
 
                     // This if statement exists so that mid game generation can occur.
@@ -1822,7 +1823,7 @@ namespace BobbinsQuest
         public void ResumeGame(GameTime gameTime)
         {
             GamePaused = false;
-            Level.totalRealTime = gameTime.TotalGameTime.Seconds + gameTime.TotalGameTime.Minutes * 60;
+            Level.totalRealTime = (int)gameTime.TotalGameTime.TotalSeconds;
             Level.startTime = Level.totalRealTime;
         }
 

@@ -109,18 +109,19 @@ namespace BobbinsQuest
 
                 lastTime = currentTime;
 
-                if (anim > 11)
+                anim++;
+                cursorAnim++;
+
+                if (anim > 12)
                 {
                     anim = 0;
                 }
 
-                if (cursorAnim >= cursorFrames - 1)
+                if (cursorAnim >= cursorFrames)
                 {
                     cursorAnim = 0;
                 }
 
-                anim++;
-                cursorAnim++;
                 cloudLoc++;
             }
 

@@ -116,7 +116,7 @@ namespace BobbinsQuest
                     {
                         for (int i = 0; i < 47; i++)
                         {
-                            if (key.ToString() == KeyConvert[i, 0] && last_ks.IsKeyUp(key))
+                            if (key.ToString() == KeyConvert[i, 0] && last_ks.IsKeyUp(key) && name.Length < maxLength)
                             {
                                 name += (KeyConvert[i, 1]);
                                 break;
@@ -138,6 +138,8 @@ namespace BobbinsQuest
                 // Draw shading texture
                 spriteBatch.Draw(Game1.shadingTexture, new Rectangle(0, 0, 800, 600), Color.White);
                 spriteBatch.Draw(boxTexture, new Rectangle(pos.X, pos.Y, 270, 200), Color.White); // draw our text entry bg
+                spriteBatch.DrawString(font, title, new Vector2(pos.X + 20, pos.Y + 20), Color.Black);
+                spriteBatch.DrawString(font, message, new Vector2(pos.X + 20, pos.Y + 60), Color.Black);
                 spriteBatch.DrawString(font, name, new Vector2(textBoxPos.X + 7, textBoxPos.Y + 7), Color.Black);
                 spriteBatch.DrawString(font, name, new Vector2(textBoxPos.X + 5, textBoxPos.Y + 5), Color.YellowGreen);
             }
