@@ -74,7 +74,7 @@ namespace BobbinsQuest.Tests
             game.Press(Keys.S);
             game.StepUntil(() => Comic.ComicNumber == 9, 5, "comic 9");
             game.Press(Keys.S);
-            game.StepUntil(() => Game1.inMiniGame && game.Field<bool>("transitioned"), 200, "the high scores");
+            game.StepUntil(() => Game1.inMiniGame && game.Field<bool>("transitioned"), 300, "the high scores");
             game.Step(20);
             Assert.Equal(7, Level.levelNumber);
             return game.Field<HighScores>("highScoreScreen");

@@ -23,7 +23,7 @@ namespace BobbinsQuest.Tests
         static readonly TimeSpan frame = TimeSpan.FromMilliseconds(16);
 
         public readonly Game1 Game;
-        TimeSpan total;
+        public TimeSpan total;
 
         public GameDriver()
         {
@@ -49,6 +49,12 @@ namespace BobbinsQuest.Tests
         public static T Get<T>(object owner, string name)
         {
             return (T)owner.GetType().GetField(name, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
+        }
+
+        /// <summary>Sets a field of one of the game's objects that the game keeps to itself.</summary>
+        public static void Set(object owner, string name, object value)
+        {
+            owner.GetType().GetField(name, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance).SetValue(owner, value);
         }
 
         /// <summary>Puts Bobbin at x, with the screen scrolled around him as the game does.</summary>

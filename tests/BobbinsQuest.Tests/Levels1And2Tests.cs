@@ -11,6 +11,12 @@ namespace BobbinsQuest.Tests
 {
     public class Levels1And2Tests
     {
+        /// <summary>Always draws the highest number it may.</summary>
+        class Highest : Random
+        {
+            public override int Next(int minValue, int maxValue) { return Math.Max(minValue, maxValue - 1); }
+        }
+
         static T ComicField<T>(string name)
         {
             return (T)typeof(Comic).GetField(name, BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
@@ -89,21 +95,49 @@ namespace BobbinsQuest.Tests
                 Assert.Equal(1, Get<int>(hud, "XpBar"));
                 Assert.Equal(125, Get<int>(hud, "score"));
                 Assert.Equal(9, Get<int>(hud, "seeds"));
+                game.total += TimeSpan.FromHours(1);   // the level's clock goes on past an hour
+                game.Step();
+                Assert.InRange(Level.totalRealTime - Level.startTime, 3600, 3660);
 
-                // the marker at 2400 starts the RTS mini-game on Level01Mini01
+                // two effects that end together both go
+                FruitEffects.ClearEffectQueue();
+                FruitEffects.QueueEffect((int)Level.EffectType.Dust, 300, 500, 100);
+                FruitEffects.QueueEffect((int)Level.EffectType.Dust, 300, 500, 100);
+                game.StepUntil(() => FruitEffects.gameEffectList.Count < 2, 10, "the effects' end");
+                Assert.Empty(FruitEffects.gameEffectList);
+
+                // the marker at 2400 starts the RTS mini-game on Level01Mini01, zooming in a step every 48 ms
                 game.StepUntil(() => { game.Hold(Keys.Right, 1); return Game1.inMiniGame; }, 400, "the marker");
                 Assert.Equal(2, Level.MiniGameCount);
+                game.Step(30);
+                Assert.InRange(game.Field<float>("transPercent"), 0.08f, 0.12f);
                 RTSminigame rts = game.Field<RTSminigame>("minigame");
                 Assert.Equal(800, Get<Microsoft.Xna.Framework.Graphics.Texture2D>(rts, "battleGroundMap").Width);
 
                 // the cannon has two shots: a third press fires nothing
-                game.StepUntil(() => !Get<bool>(rts, "Instructing"), 300, "the instructions");
+                game.StepUntil(() => !Get<bool>(rts, "Instructing"), 500, "the instructions");
+                game.Step(5);
+                Assert.NotEqual(0, Get<int>(rts, "animEnemy"));
                 for (int shot = 0; shot < 3; shot++)
                 {
                     game.Press(Keys.A);
                     Assert.Equal(shot < 2, Get<bool>(rts, "projectileInFlight"));
                     game.StepUntil(() => !Get<bool>(rts, "projectileInFlight"), 200, "the shot lands");
                 }
+
+                // two apples dead at once leave the field together
+                var armies = Get<System.Collections.Generic.List<UnitData>>(rts, "armies");
+                int count = armies.Count;
+                armies[0].isDead = armies[1].isDead = true;
+                game.Step();
+                Assert.Equal(count - 2, armies.Count);
+
+                // a blow may fall on the last unit of a side
+                Set(rts, "randomGenerator", new Highest());
+                UnitData last = armies[armies.Count - 1];
+                int lastHp = last.hp, hps = armies.Sum(a => a.hp);
+                game.StepUntil(() => armies.Sum(a => a.hp) < hps, 600, "the first blow");
+                Assert.Equal(lastHp - 1, last.hp);
                 game.StepUntil(() => Get<bool>(rts, "showScore"), 2500, "the battle's end");
                 game.Press(Keys.A);
                 Assert.True(Game1.gameStarted);
@@ -175,7 +209,36 @@ namespace BobbinsQuest.Tests
                 game.StepUntil(() => Game1.inMiniGame, 200, "the flying mini-game");
                 Assert.True(bobbin.absPosition.Y < 0);
                 FlyingMiniGame flight = game.Field<FlyingMiniGame>("minigame2");
-                game.StepUntil(() => Get<bool>(flight, "ShowScore"), 400, "the crash");   // no lift: it falls
+                game.StepUntil(() => game.Field<bool>("transitioned"), 300, "the flight");
+                var enemies = Get<System.Collections.Generic.List<FlyingObject>>(flight, "enemyList");
+                Point at = Get<Point>(flight, "pos");
+
+                // a copter already shot neither hurts Bobbin nor counts again
+                enemies.Clear();
+                enemies.Add(new FlyingObject(at.X + 40, at.Y + 20, 0) { isDying = true, deathTime = Get<int>(flight, "CurrentTime") });
+                int fuel = Get<int>(flight, "PlayerEnergy");
+                Set(flight, "SeedInFlight", true);
+                Set(flight, "SeedPos", at);
+                game.Step();
+                Assert.Equal(fuel, Get<int>(flight, "PlayerEnergy"));
+                Assert.Equal(0, Get<int>(flight, "NumEnemiesHit"));
+
+                // a seed that glances off a pineapple down onto a copter: the next seed flies level again
+                enemies.Clear();
+                enemies.Add(new FlyingObject(400, 300, 2));
+                enemies.Add(new FlyingObject(400, 330, 0));
+                Set(flight, "SeedInFlight", true);
+                Set(flight, "SeedPos", new Point(390, 300));
+                game.Step();
+                Assert.False(Get<bool>(flight, "SeedInFlight"));
+                Assert.Equal(1, Get<int>(flight, "NumEnemiesHit"));
+                game.Press(Keys.D);
+                Assert.Equal(new Point(10, 0), Get<Point>(flight, "SeedVel"));
+
+                // out of fuel just short of the town: Bobbin falls and loses
+                Set(flight, "PlayerEnergy", 0);
+                Set(flight, "Progress", Get<int>(flight, "TotalDistance") - 1);
+                game.StepUntil(() => Get<bool>(flight, "ShowScore"), 400, "the crash");
                 Assert.False(Get<bool>(flight, "playerWins"));
                 int score = Level.CurrentScore;
                 game.Press(Keys.A);
@@ -256,6 +319,47 @@ namespace BobbinsQuest.Tests
                 Assert.Equal(4, Level.armyList.Count);
                 Assert.Single(Level.itemList);   // the flying mini-game marker
                 Assert.Equal(9, Level.midgroundMap.Length);
+            }
+        }
+
+        [Fact]
+        public void ApplesSideBySideDrawApartCatchUpFromEitherSideAndFleeOneWay()
+        {
+            using (GameDriver game = new GameDriver())
+            {
+                game.StartLevel(1);
+                Player bobbin = game.Field<Player>("player");
+                game.Step(10);
+                Army first = Level.armyList[0], second = Level.armyList[1], far = Level.armyList[3];
+
+                // the first of two apples side by side slows, the second speeds up
+                Set(first, "absPos", new Point(400, 520));
+                Set(second, "absPos", new Point(420, 520));
+                Set(first, "speed", 3);
+                Set(second, "speed", 3);
+                game.Step();
+                Assert.Equal(2, Get<int>(first, "speed"));
+                Assert.Equal(4, Get<int>(second, "speed"));
+
+                // one left far ahead of Bobbin hurries too
+                Set(far, "absPos", new Point(bobbin.absPosition.X + 500, 520));
+                Set(far, "speed", 3);
+                game.Step();
+                Assert.Equal(4, Get<int>(far, "speed"));
+
+                // a frightened apple runs one way all its two seconds
+                second.isChillin = false;
+                Set(second, "rand", new Random(1));
+                Set(second, "frameCount", 0);
+                bobbin.DamagePlayer();
+                game.Step();
+                Assert.Equal(Army.State.fear, second.currentState);
+                int away = Get<int>(second, "randomDirection");
+                for (int i = 0; i < 110; i++)
+                {
+                    game.Step();
+                    Assert.Equal(away, Get<int>(second, "randomDirection"));
+                }
             }
         }
 

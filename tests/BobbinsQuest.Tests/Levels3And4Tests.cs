@@ -108,7 +108,7 @@ namespace BobbinsQuest.Tests
                 game.Press(Keys.Up);
                 game.StepUntil(() => Game1.inMiniGame, 30, "the coconut game");
 
-                game.StepUntil(() => game.Field<bool>("transitioned"), 200, "the transition");
+                game.StepUntil(() => game.Field<bool>("transitioned"), 300, "the transition");
                 CoconutMiniGame mini = game.Field<CoconutMiniGame>("minigame3");
                 game.Press(Keys.Escape); // Escape pauses while Bobbin holds the coconut too
                 Assert.True(Game1.GamePaused);
@@ -143,7 +143,7 @@ namespace BobbinsQuest.Tests
             /// <summary>Ends the running maze the way its player does: at the exit, then A.</summary>
         static void FinishMaze(GameDriver game)
         {
-            game.StepUntil(() => game.Field<bool>("transitioned"), 200, "the maze");
+            game.StepUntil(() => game.Field<bool>("transitioned"), 300, "the maze");
             MazeMiniGame maze = game.Field<MazeMiniGame>("minigame4");
             // the maze's trees are random: start beside the exit
             typeof(MazeMiniGame).GetField("pos", Any).SetValue(maze, new Point(1980, 400));
@@ -188,6 +188,35 @@ namespace BobbinsQuest.Tests
         }
 
         [Fact]
+        public void AGrapeCatchesBobbinWhenItSeesHimCloseAndSeesRoundItsHeadingZero()
+        {
+            using (GameDriver game = new GameDriver())
+            {
+                Guide.SimulateTrialMode = false;
+                game.StartLevel(4);
+                Teleport(Bobbin(game), 10300);
+                HoldUntil(game, Keys.Right, () => Game1.inMiniGame, 200, "marker 1");
+                game.StepUntil(() => game.Field<bool>("transitioned"), 300, "the maze");
+                MazeMiniGame maze = game.Field<MazeMiniGame>("minigame4");
+                var grapes = Get<System.Collections.Generic.List<GrapeArmy>>(maze, "grapeList");
+                grapes.RemoveRange(1, grapes.Count - 1);
+                Set(maze, "pos", new Point(1000, 1000));
+
+                // heading just above east, Bobbin just below it
+                grapes[0].grapePos = new Point(940, 997);
+                grapes[0].grapeHeading = 0.05f;
+                Assert.True(maze.InViewCone(grapes[0]));
+
+                // heading at him and in reach: caught
+                grapes[0].grapePos = new Point(940, 1000);
+                grapes[0].grapeHeading = 0;
+                game.Step();
+                Assert.True(Get<bool>(maze, "showScore"));
+                Assert.False(Get<bool>(maze, "PlayerWin"));
+            }
+        }
+
+        [Fact]
         public void AfterBobbinDiesAtTheMelonTheRestartedMelonSpitsAndHurtsAtOnce()
         {
             using (GameDriver game = new GameDriver())
@@ -198,14 +227,16 @@ namespace BobbinsQuest.Tests
                 MelonBoss boss = game.Field<MelonBoss>("melonBoss");
                 Level.itemList.Clear();   // the maze markers on the way
                 Teleport(bobbin, 17455);
-                game.StepUntil(() => bobbin.isDead, 1200, "Bobbin dead at the melon");
+                var seeds = Get<System.Collections.Generic.List<MelonSeedShot>>(boss, "seedList");
+                game.StepUntil(() => bobbin.isDead && seeds.Count > 0, 1200, "Bobbin dead at the melon");
+                Assert.NotEqual(0, Get<int>(boss, "seedAnim"));
                 game.Press(Keys.Enter);
+                Assert.Empty(seeds); // none of the old seeds fly on
 
                 Level.itemList.Clear();
                 Teleport(bobbin, 17455);
                 game.Step(60); // touching it hurts before its first volley
                 Assert.True(bobbin.CurrentHp < bobbin.MaxHp);
-                var seeds = Get<System.Collections.Generic.List<MelonSeedShot>>(boss, "seedList");
                 game.StepUntil(() => seeds.Exists(s => boss.pos.X - s.pos.X < 100), 60, "a new seed at its mouth");
             }
         }

@@ -61,7 +61,7 @@ namespace BobbinsQuest.Tests
         /// <summary>Climbs the cliff mini-game: away from the snowballs (x 400), then a jump per ledge.</summary>
         static object ClimbCliff(GameDriver game)
         {
-            game.StepUntil(() => game.Field<bool>("transitioned"), 200, "the cliff mini-game");
+            game.StepUntil(() => game.Field<bool>("transitioned"), 300, "the cliff mini-game");
             object cliff = game.Field<object>("minigame5");
             game.Hold(Keys.Left, 70);
             for (int j = 0; j < 20 && !Get<bool>(cliff, "showScore"); j++)
@@ -89,6 +89,9 @@ namespace BobbinsQuest.Tests
 
                 Walk(game, Keys.Right, () => bobbin.absPosition.X >= 8590, 1200, "the dragon");
                 Assert.Equal(0, DragonBoss.GetDragonState()); // held down by the mother vine
+                NewEnemy mother = Level.enemyList.Find(e => e.type == 12);
+                Swing(game, () => Get<int>(mother, "hp") < 3, 100, "a blow on the mother vine");
+                Assert.Equal(2, Get<int>(mother, "hp")); // a blow takes one of its three hit points
                 Swing(game, () => Level.levelFinished, 300, "level 5 completed");
 
                 Assert.Equal(1, DragonBoss.GetDragonState());
@@ -114,7 +117,7 @@ namespace BobbinsQuest.Tests
 
                 Walk(game, Keys.Right, () => Game1.inMiniGame, 1500, "the defend marker");
                 Assert.InRange(bobbin.absPosition.X, 5600, 5610);
-                game.StepUntil(() => game.Field<bool>("transitioned"), 200, "the defend mini-game");
+                game.StepUntil(() => game.Field<bool>("transitioned"), 300, "the defend mini-game");
                 Swing(game, () => !Game1.inMiniGame, 3000, "the defend mini-game's end");
 
                 Walk(game, Keys.Right, () => game.Field<bool>("Level6EventDone"), 400, "the bridge");
@@ -126,7 +129,7 @@ namespace BobbinsQuest.Tests
 
                 Assert.True(Level.levelFinished, "fail " + Game1.EndEventFail + " dead " + bobbin.isDead + " hp " + bobbin.CurrentHp + " at " + bobbin.absPosition + " left " + Get<int>(game.Field<object>("level6event"), "CurrentTime") + " " + string.Join("|", Level.enemyList.ConvertAll(e => e.type + "@" + e.pos)));
                 Assert.False(Game1.EndEventFail);
-                Assert.NotNull(game.Field<object>("seedMort"));
+                Assert.InRange(Get<int>(game.Field<object>("seedMort"), "anim"), 1, 70); // a frame every 48 ms of its last 3 s
                 Assert.False(bobbin.isDead);
             }
         }
@@ -164,7 +167,17 @@ namespace BobbinsQuest.Tests
 
                 game.Step(60);
                 Assert.False(Game1.EndEventFail);
-                Level.enemyList.Find(e => e.type == 13).pos.X = 500; // the tank has driven up to the bridge
+
+                // a seed at its hatch takes two of its three hit points and is gone
+                NewEnemy tank = Level.enemyList.Find(e => e.type == 13);
+                Teleport(bobbin, tank.pos.X - 400);
+                game.Press(Keys.D);
+                bobbin.seedPos = new Point(tank.pos.X - 90, tank.pos.Y - 165);
+                game.Step(3);
+                Assert.Equal(1, Get<int>(tank, "hp"));
+                Assert.False(bobbin.seedInFlight);
+
+                tank.pos.X = 500; // the tank has driven up to the bridge
                 game.Step();
                 Assert.True(Game1.EndEventFail);
                 int x = bobbin.absPosition.X;

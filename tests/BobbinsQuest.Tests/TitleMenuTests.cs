@@ -62,6 +62,12 @@ namespace BobbinsQuest.Tests
 
                 game.Press(Keys.Up); // already at the top
                 Assert.Equal(GameDifficulty.Easy, Game1.gameDifficulty);
+
+                // the cursor's and pointer's animations run through all 13 frames, from 0 on again
+                game.StepUntil(() => MenuField<int>(game, "cursorAnim") == 12 && MenuField<int>(game, "anim") == 12, 600, "their last frames");
+                game.StepUntil(() => MenuField<int>(game, "cursorAnim") != 12, 4, "the next frame");
+                Assert.Equal(0, MenuField<int>(game, "cursorAnim"));
+                Assert.Equal(0, MenuField<int>(game, "anim"));
                 game.Press(Keys.Down);
                 Assert.Equal(GameDifficulty.Normal, Game1.gameDifficulty);
             }
