@@ -61,10 +61,11 @@ namespace BobbinsQuest.Tests
             Assert.Equal(saved, File.ReadAllLines(file));
         }
 
-        // level 6 is won as Game1 wins it when its event is held (player.NotFatKid), then A goes on
+        // level 6 is played a frame, so its clock runs, then won as Game1 wins it when its event is held (player.NotFatKid), then A goes on
         static HighScores PlayTheEnding(GameDriver game)
         {
             game.StartLevel(6);
+            game.Step();
             game.Field<Player>("player").NotFatKid();
             game.Step(30);
             game.Press(Keys.A);
